@@ -1,12 +1,7 @@
 using System;
 using System.Windows.Forms;
-using GmpSampleSim.GmpXmlParser;
-using GmpSampleSim.Json;
 using System.Threading;
 using System.IO;
-using GmpSampleSim.GmpSSDWorker;
-using GmpSampleSim.GmpSSDWorker.Schema;
-using GmpSampleSim.GmpXmlParser.Schema;
 
 namespace GmpSampleSim
 {
@@ -49,7 +44,7 @@ namespace GmpSampleSim
 
             result = GMPSmartDLL.FP3_OptionFlags(CurrentInterface,
                                                  this.GetTransactionHandle(CurrentInterface),
-                                                 out TransactionStateFlags,
+                                                 ref TransactionStateFlags,
                                                  71,
                                                  0,
                                                  10000);
@@ -62,7 +57,7 @@ namespace GmpSampleSim
 
             result = Json_GMPSmartDLL.FP3_GetTicket(CurrentInterface,
                                                     this.GetTransactionHandle(CurrentInterface),
-                                                    out stTicket,
+                                                    ref stTicket,
                                                     10000);
 
             if (result != 0)
@@ -73,8 +68,8 @@ namespace GmpSampleSim
 
             // FP3_GetVasApplicationInfo
             result = Json_GMPSmartDLL.FP3_GetVasApplicationInfo(CurrentInterface,
-                                                                out count,
-                                                                out paymentApplicationNumberOfInfoInThis,
+                                                                ref count,
+                                                                ref paymentApplicationNumberOfInfoInThis,
                                                                 ref paymentAppList,
                                                                 9);
             if (result != 0)
@@ -111,8 +106,8 @@ namespace GmpSampleSim
             // count and paymentApplicationNumberOfInfoInThis are reused as outputs here,
             // overwriting the payment-application counts from the previous call.
             result = Json_GMPSmartDLL.FP3_GetVasLoyaltyServiceInfo(CurrentInterface,
-                                                    out count,
-                                                    out paymentApplicationNumberOfInfoInThis,
+                                                    ref count,
+                                                    ref paymentApplicationNumberOfInfoInThis,
                                                     ref loyaltyServiceInfoList,
                                                     appForm.pstPaymentApplicationInfoSelected.u16AppId);
 
@@ -216,7 +211,7 @@ namespace GmpSampleSim
 
             result = GMPSmartDLL.FP3_OptionFlags(CurrentInterface,
                                                  this.GetTransactionHandle(CurrentInterface),
-                                                 out TransactionStateFlags,
+                                                 ref TransactionStateFlags,
                                                  71,
                                                  0,
                                                  10000);
@@ -229,7 +224,7 @@ namespace GmpSampleSim
 
             result = Json_GMPSmartDLL.FP3_GetTicket(CurrentInterface,
                                                     this.GetTransactionHandle(CurrentInterface),
-                                                    out stTicket,
+                                                    ref stTicket,
                                                     10000);
             if (result != 0)
             {
@@ -282,7 +277,7 @@ namespace GmpSampleSim
             string itemName = "";
             string ItemBarcode = "";
             int payAmount = 100;
-            ushort currency = (Int16)ECurrency.CURRENCY_TL;
+            ushort currency = (UInt16)ECurrency.CURRENCY_TL;
             Byte unitType = 3;
             uint count = 0;
             Byte countPrecition = (Byte)countPrecitionConstraints.Three;
@@ -315,15 +310,15 @@ namespace GmpSampleSim
                 // The result of this read is overwritten by the department read below, so a
                 // failure here is not reported.
                 result = Json_GMPSmartDLL.FP3_GetTaxRates(CurrentInterface,
-                                                         out numberOfTotalTaxRates,
-                                                         out numberOfTotalRecordsReceived,
-                                                         out GMPForm.stTaxRatesTmp,
+                                                         ref numberOfTotalTaxRates,
+                                                         ref numberOfTotalRecordsReceived,
+                                                         ref GMPForm.stTaxRatesTmp,
                                                          8);
 
                 result = Json_GMPSmartDLL.FP3_GetDepartments(CurrentInterface,
-                                                         out numberOfTotalDepartments,
-                                                         out numberOfTotalRecordsReceived,
-                                                         out GMPForm.stDepartmentsTmp,
+                                                         ref numberOfTotalDepartments,
+                                                         ref numberOfTotalRecordsReceived,
+                                                         ref GMPForm.stDepartmentsTmp,
                                                          12);
 
                 int i1;
@@ -380,9 +375,9 @@ namespace GmpSampleSim
                     }
 
                     result = Json_GMPSmartDLL.FP3_GetDepartments(CurrentInterface,
-                                                                    out numberOfTotalDepartments,
-                                                                    out numberOfTotalRecordsReceived,
-                                                                    out stDepartments,
+                                                                    ref numberOfTotalDepartments,
+                                                                    ref numberOfTotalRecordsReceived,
+                                                                    ref stDepartments,
                                                                     12);
                     ErrorClass.DisplayErrorMessage(result);
 
@@ -429,7 +424,7 @@ namespace GmpSampleSim
 
                 GMPSmartDLL.FiscalPrinter_GetHandle();
 
-                result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, out stTicket, 10000);
+                result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket, 10000);
                 if (result != 0)
                 {
                     HandleErrorCode(result);
@@ -656,7 +651,7 @@ namespace GmpSampleSim
             string itemName = "";
             string ItemBarcode = "";
             int payAmount = 100;
-            ushort currency = (Int16)ECurrency.CURRENCY_TL;
+            ushort currency = (UInt16)ECurrency.CURRENCY_TL;
             Byte unitType = 3;
             uint count = 0;
             Byte countPrecition = (Byte)countPrecitionConstraints.Three;
@@ -685,7 +680,7 @@ namespace GmpSampleSim
 
             GMPSmartDLL.FiscalPrinter_GetHandle();
 
-            result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, out stTicket, 10000);
+            result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket, 10000);
             if (result != 0)
             {
                 HandleErrorCode(result);
@@ -896,7 +891,7 @@ namespace GmpSampleSim
             paymentRequest[0].payAmount = amount;
             paymentRequest[0].payAmountCurrencyCode = currency;
 
-            GetPayment(paymentRequest, 1);
+            GetPaymentTest(paymentRequest, 1);
         }
 
         private void m_treeHandleList_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
@@ -914,7 +909,7 @@ namespace GmpSampleSim
         {
             if (e.KeyChar == '\r')
             {
-                this.DepartmentSale(1);
+                this.DepartmentSaleTest(1);
                 m_txtPluBarcode.Text = "";
                 m_txtPluBarcode.Focus();
             }

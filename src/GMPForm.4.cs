@@ -154,7 +154,7 @@ namespace GmpSampleSim
                 // character count.
                 stPaymentRequest[0].rawDataLen = (ushort)stPaymentRequest[0].rawData.Length;
 
-                GetPayment(stPaymentRequest, 1);
+                GetPaymentTest(stPaymentRequest, 1);
             }
         }
 
