@@ -289,11 +289,11 @@ namespace GmpSampleSim
             PlaceControl(this.tabPage5, this.groupBox13, "groupBox13", "Diğer Ödeme", 8, 8, 480, 300);
             this.groupBox13.Visible = false;
             this.radioButton34 = PlaceControl(this.groupBox13, new RadioButton(), "radioButton34", "HEDİYE ÇEKİ", 12, 24, 250, 24);
-            this.radioButton34.Tag = "7";
+            this.radioButton34.Tag = "2";
             this.radioButton35 = PlaceControl(this.groupBox13, new RadioButton(), "radioButton35", "YEMEK ÇEKİ", 12, 52, 250, 24);
-            this.radioButton35.Tag = "5";
+            this.radioButton35.Tag = "3";
             this.radioButton36 = PlaceControl(this.groupBox13, new RadioButton(), "radioButton36", "AÇIK HESAP", 12, 80, 250, 24);
-            this.radioButton36.Tag = "13";
+            this.radioButton36.Tag = "12";
             this.m_btnCompleteOtherPayment = PlaceControl(this.groupBox13, new Button(), "m_btnCompleteOtherPayment", "Ödemeyi Tamamla", 12, 115, 170, 30);
             this.m_btnCompleteOtherPayment.Click += new EventHandler(this.m_btnCompleteOtherPayment_Click);
 

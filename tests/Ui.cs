@@ -24,6 +24,13 @@ namespace Tests
         static Ui()
         {
             Environment.SetEnvironmentVariable("GMP_STUB_PAPER", Paper);
+        }
+
+        /// <summary>
+        /// The thread that runs the tests' windows; started again after a test ends the application.
+        /// </summary>
+        static void StartHost()
+        {
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread thread = new Thread(() =>
             {
@@ -40,6 +47,8 @@ namespace Tests
         public static void Run(Action test)
         {
             Exception error = null;
+            if (host == null || host.IsDisposed)
+                StartHost();
             host.Invoke((Action)(() =>
             {
                 try { test(); }
