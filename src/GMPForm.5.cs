@@ -15,7 +15,7 @@ namespace GmpSampleSim
         static ST_TAX_RATE[] stTaxRatesTmp = new ST_TAX_RATE[8];
         static ST_DEPARTMENT[] stDepartmentsTmp = new ST_DEPARTMENT[12];
         internal static ST_TAX_RATE[] stTaxRatesForStart = new ST_TAX_RATE[8];
-        static ST_DEPARTMENT[] stDepartmentsForStart = new ST_DEPARTMENT[12];
+        internal static ST_DEPARTMENT[] stDepartmentsForStart = new ST_DEPARTMENT[12];
         int numberOfTotalTaxRates;
         int numberOfTotalDepartments;
         int numberOfTotalRecordsReceived;
@@ -201,7 +201,6 @@ namespace GmpSampleSim
                 for (int i = 0; i < stTicket.numberOfLoyaltyInThis && i < stTicket.stLoyaltyService.Length; i++)
                     TransactionInfo(m_listTransaction, String.Format("SADAKAT : {0} ({1})",
                         GMP_Tools.GetStringFromBytes(stTicket.stLoyaltyService[i].name), stTicket.stLoyaltyService[i].CustomerId));
-            tabControl1.SelectedTab = tabPage1;
         }
 
         #region Transaction handles and unique IDs
@@ -227,14 +226,16 @@ namespace GmpSampleSim
 
         void AddTrxHandles(uint hInt, ulong hTrx, byte background)
         {
-            if (hTrx != 0 && !trxHandles.Any(t => t.Interface == hInt && t.Handle == hTrx))
+            if (hTrx != 0)
             {
-                trxHandles.Add(new TrxHandle { Interface = hInt, Handle = hTrx, IsBackground = background });
+                TrxHandle trx = trxHandles.Find(t => t.Interface == hInt && t.Handle == hTrx);
+                if (trx == null)
+                    trxHandles.Add(trx = new TrxHandle { Interface = hInt, Handle = hTrx, IsBackground = background });
                 foreach (TreeNode node in m_treeHandleList.Nodes)
                 {
-                    if (node.Tag is uint && (uint)node.Tag == hInt)
+                    if (node.Tag is uint && (uint)node.Tag == hInt && !node.Nodes.Cast<TreeNode>().Any(n => (ulong)n.Tag == hTrx))
                     {
-                        node.Nodes.Add(new TreeNode(hTrx.ToString("X8") + (background != 0 ? " (BG)" : "")) { Tag = hTrx });
+                        node.Nodes.Add(new TreeNode(hTrx.ToString("X8") + (trx.IsBackground != 0 ? " (BG)" : "")) { Tag = hTrx });
                         node.Expand();
                     }
                 }

@@ -226,17 +226,17 @@ namespace GmpSampleSim
             this.m_chcAuthorisationForInvoicePayment = PlaceControl(this.tabPage3, new CheckBox(), "m_chcAuthorisationForInvoicePayment", "Fatura ödemesi için provizyon", 360, 126, 340, 22);
             this.m_chcSaleWithoutCampaign = PlaceControl(this.tabPage3, new CheckBox(), "m_chcSaleWithoutCampaign", "Kampanyasız satış", 360, 150, 340, 22);
 
-            this.m_btnPaymentCash = PlaceControl(this.tabPage3, new Button(), "m_btnPaymentCash", "NAKİT", 8, 182, 168, 30);
+            this.m_btnPaymentCash = PlaceControl(this, new Button(), "m_btnPaymentCash", "NAKİT", 732, 242, 114, 30);
             this.m_btnPaymentCash.Click += new EventHandler(this.m_btnPaymentCash_Click);
-            this.m_btnOtherPayment_034 = PlaceControl(this.tabPage3, new Button(), "m_btnOtherPayment_034", "Diğer Ödeme", 182, 182, 168, 30);
+            this.m_btnOtherPayment_034 = PlaceControl(this, new Button(), "m_btnOtherPayment_034", "Diğer Ödeme", 856, 242, 114, 30);
             this.m_btnOtherPayment_034.Click += new EventHandler(this.m_btnOtherPayment_034_Click);
-            this.m_btn_049 = PlaceControl(this.tabPage3, new Button(), "m_btn_049", "Faturalı Ödeme", 356, 182, 168, 30);
+            this.m_btn_049 = PlaceControl(this, new Button(), "m_btn_049", "Faturalı Ödeme", 980, 242, 114, 30);
             this.m_btn_049.Click += new EventHandler(this.m_btn_049_Click);
             this.m_btnReloadTransaction = PlaceControl(this.tabPage3, new Button(), "m_btnReloadTransaction", "İşlemi Yeniden Yükle", 530, 182, 172, 30);
             this.m_btnReloadTransaction.Click += new EventHandler(this.m_btnReloadTransaction_Click);
-            this.m_btn_053 = PlaceControl(this.tabPage3, new Button(), "m_btn_053", "Satır İndirim", 8, 216, 168, 30);
+            this.m_btn_053 = PlaceControl(this, new Button(), "m_btn_053", "Satır İndirim", 732, 276, 114, 30);
             this.m_btn_053.Click += new EventHandler(this.m_btn_053_Click);
-            this.m_btn_032 = PlaceControl(this.tabPage3, new Button(), "m_btn_032", "Toplam İndirim", 182, 216, 168, 30);
+            this.m_btn_032 = PlaceControl(this, new Button(), "m_btn_032", "Toplam İndirim", 856, 276, 114, 30);
             this.m_btn_032.Click += new EventHandler(this.m_btn_032_Click);
             this.m_btnMusteriSorgu = PlaceControl(this.tabPage3, new Button(), "m_btnMusteriSorgu", "Müşteri Sorgu", 356, 216, 168, 30);
             this.m_btnMusteriSorgu.Click += new EventHandler(this.m_btnMusteriSorgu_Click);
@@ -486,13 +486,14 @@ namespace GmpSampleSim
             this.progressBar1 = PlaceControl(this, new ProgressBar(), "progressBar1", null, 732, 222, 362, 16);
             this.progressBar1.Visible = false;
 
-            PlaceControl(this, new Label(), "lblHandleList", "Handle Listesi (sağ tık: Ön Plana Al)", 732, 242, 362, 18);
-            this.m_treeHandleList = PlaceControl(this, new TreeView(), "m_treeHandleList", null, 732, 262, 362, 256);
+            PlaceControl(this, new Label(), "lblHandleList", "Handle Listesi (sağ tık: Ön Plana Al)", 732, 312, 362, 18);
+            this.m_treeHandleList = PlaceControl(this, new TreeView(), "m_treeHandleList", null, 732, 332, 362, 186);
             this.m_treeHandleList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
             this.m_treeHandleList.NodeMouseClick += new TreeNodeMouseClickEventHandler(this.m_treeHandleList_NodeMouseClick);
             foreach (Control c in new Control[] { this.m_btnStartPairing, this.btnCancelReceipt, this.btnClose, this.m_txtInputData,
                 this.m_comboBoxCurrency, this.grpMode, this.cmbFisTip, this.m_lblCurrentTransactionHandle, this.m_lblProcDate,
-                this.m_lblProcTime, this.m_lblErrorCode, this.progressBar1 })
+                this.m_lblProcTime, this.m_lblErrorCode, this.progressBar1, this.m_btnPaymentCash, this.m_btnOtherPayment_034,
+                this.m_btn_049, this.m_btn_053, this.m_btn_032 })
                 c.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 
             //
