@@ -463,6 +463,14 @@ namespace GmpSampleSim
         /// </summary>
         private void m_btnSendOnCable_Click(object sender, EventArgs e)
         {
+            if (inPrinting && isCancelled)
+            {
+                // iptal.xml came while a receipt file prints: the queue is dropped and an open
+                // ticket is voided instead.
+                m_listBatchCommand.Items.Clear();
+                if (GetTransactionHandle(CurrentInterface) != 0)
+                    OnBnClickedButtonVoidAll();
+            }
             List<BatchCommand> commands = m_listBatchCommand.Items.OfType<BatchCommand>().ToList();
             if (commands.Count == 0)
                 return;

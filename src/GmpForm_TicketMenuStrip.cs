@@ -774,10 +774,10 @@ namespace GmpSampleSim
 
                     bitmapFileName[u16DataLen] = (byte)'/';
 
-                    // The bare name begins after the last backslash. Its length is the length of
-                    // the tail after that backslash, minus the backslash itself.
-                    int fileNameStart = fdBitmapFileOpen.FileName.LastIndexOf('\\') + 1;
-                    int fileNameLenght = fdBitmapFileOpen.FileName.Substring(fdBitmapFileOpen.FileName.LastIndexOf('\\')).Length - 1;
+                    // The bare name begins after the last directory separator. Its length is the
+                    // length of the tail after that separator, minus the separator itself.
+                    int fileNameStart = fdBitmapFileOpen.FileName.LastIndexOf(Path.DirectorySeparatorChar) + 1;
+                    int fileNameLenght = fdBitmapFileOpen.FileName.Substring(fdBitmapFileOpen.FileName.LastIndexOf(Path.DirectorySeparatorChar)).Length - 1;
                     Array.Copy(Encoding.Default.GetBytes(fdBitmapFileOpen.FileName), fileNameStart, bitmapFileName, u16DataLen + 1, fileNameLenght);
                     DownloadBitmapFile(fdBitmapFileOpen.FileName, bitmapFileName);
                     ret = ListBitmapFiles((GMP_Tools.SetEncoding(m_FileDirBitmap)));
