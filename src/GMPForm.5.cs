@@ -94,6 +94,7 @@ namespace GmpSampleSim
                 string mask = isReadIni("FileMask=") ? IniValue("FileMask=") : "*.xml";
                 Directory.CreateDirectory(watchFolder);
                 watchForFolder(watchFolder, mask);
+                Disposed += (s, a) => watcher.Dispose();
                 AddToLog("İzlenen klasör: " + watchFolder + " (" + mask + ")");
             }
         }
