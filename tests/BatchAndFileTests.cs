@@ -38,7 +38,7 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     form.m_rbBatchMode.Checked = true;
                     form.m_openHandleMenuItem.PerformClick();
                     form.ticketHeader_001.PerformClick();
@@ -50,7 +50,7 @@ namespace Tests
                     form.m_closeHandleMenuItem.PerformClick();
 
                     Assert.Equal(7, Batch(form).Length);
-                    Assert.Equal(paper, PaperLength());
+                    Assert.Equal(paper, Ui.PaperLength());
 
                     form.tabControl1.SelectedTab = form.tabPage6;
                     form.m_btnSendOnCable.PerformClick();
@@ -61,7 +61,7 @@ namespace Tests
                     Assert.Contains(ticket, s => s.StartsWith("TOPLU URUN") && s.EndsWith("12.50"));
                     Assert.Contains("PARA ÜSTÜ : 7.50 TL", ticket);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
-                    Assert.Contains("TOPLU URUN", PaperSince(paper));
+                    Assert.Contains("TOPLU URUN", Ui.PaperSince(paper));
                 }
             });
         }
@@ -112,17 +112,6 @@ namespace Tests
             "  <CashTotal>20</CashTotal>\n" +
             "</SalesCollection>\n";
 
-        static long PaperLength()
-        {
-            return File.Exists(Ui.Paper) ? new FileInfo(Ui.Paper).Length : 0;
-        }
-
-        static string PaperSince(long position)
-        {
-            byte[] all = File.Exists(Ui.Paper) ? File.ReadAllBytes(Ui.Paper) : new byte[0];
-            return System.Text.Encoding.UTF8.GetString(all, (int)Math.Min(position, all.Length), all.Length - (int)Math.Min(position, all.Length));
-        }
-
         static void Pump(Func<bool> until, int milliseconds = 20000)
         {
             Stopwatch watch = Stopwatch.StartNew();
@@ -165,10 +154,10 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     string result = Drop(form, string.Format(SaleXml, "satis", "DOSYA", 0), "satis");
                     AssertDone(result);
-                    string printed = PaperSince(paper);
+                    string printed = Ui.PaperSince(paper);
                     Assert.Contains("DOSYA A", printed);
                     Assert.Contains("DOSYA B", printed);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
@@ -183,9 +172,9 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     AssertDone(Drop(form, string.Format(SaleXml, "iade", "IADE", 0), "iade"));
-                    Assert.Contains("IADE A", PaperSince(paper));
+                    Assert.Contains("IADE A", Ui.PaperSince(paper));
                 }
             });
         }
@@ -201,9 +190,9 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     AssertDone(Drop(form, xml, "fatura"));
-                    string printed = PaperSince(paper);
+                    string printed = Ui.PaperSince(paper);
                     Assert.Contains("FATURA NO: FTR2024000123", printed);
                     Assert.Contains("*150,00", printed);
                 }
@@ -243,9 +232,9 @@ namespace Tests
                 using (GMPForm form = Ui.PairedForm())
                 {
                     form.cmbFisTip.SelectedIndex = 1;
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     AssertDone(Drop(form, string.Format(SaleXml, "satis", "BRUT", 0.5), "brut"));
-                    string printed = PaperSince(paper);
+                    string printed = Ui.PaperSince(paper);
                     // 2 x 4.00 - 1.00, 6.00 - 0.50, then 0.50 off the whole: 12.00 (lines count per packet)
                     Assert.Matches(@"BRUT A .*\*8,00\n.*\n +İNDİRİM +-1,00\nBRUT B .*\*6,00\n.*\n +İNDİRİM +-0,50\n", printed);
                     Assert.Matches(@"\nİNDİRİM +-0,50\n.*\nTOPLAM +\*12,00\n", printed);
@@ -273,7 +262,7 @@ namespace Tests
                         while (!(bool)cancelled.GetValue(form) && watch.ElapsedMilliseconds < 5000)
                             Thread.Sleep(20);
                     };
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     try
                     {
                         string result = Drop(form, string.Format(SaleXml, "satis", "IPTAL", 0), "iptal-test");
@@ -281,7 +270,7 @@ namespace Tests
                         File.Delete(result);
                     }
                     finally { File.Delete(Path.Combine(folder, "iptal.xml")); }
-                    string printed = PaperSince(paper);
+                    string printed = Ui.PaperSince(paper);
                     Assert.Contains("*** FİŞ İPTAL ***", printed);
                     Assert.Contains("IPTAL A", printed);
                     Assert.DoesNotContain("IPTAL B", printed);

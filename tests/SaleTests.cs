@@ -14,20 +14,6 @@ namespace Tests
             return String.Join("\n", form.m_listTransaction.Items.Cast<object>());
         }
 
-        static string NewPaper(long from)
-        {
-            using (FileStream f = File.OpenRead(Ui.Paper))
-            {
-                f.Seek(from, SeekOrigin.Begin);
-                return new StreamReader(f).ReadToEnd();
-            }
-        }
-
-        static long PaperLength()
-        {
-            return File.Exists(Ui.Paper) ? new FileInfo(Ui.Paper).Length : 0;
-        }
-
         static void Sell(GMPForm form)
         {
             form.m_txtPluBarcode.Text = "1";
@@ -44,11 +30,6 @@ namespace Tests
             form.m_btnPaymentCash.PerformClick();
             Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
             Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
-        }
-
-        static Action<Form> Row(int index)
-        {
-            return f => Ui.All(f).OfType<ListBox>().First().SelectedIndex = index;
         }
 
         [Fact]
@@ -183,12 +164,12 @@ namespace Tests
                     Assert.Contains("REMAIN : 0.60 TL", form.textBox1.Text);
                     Assert.NotEqual("00000000", form.m_lblCurrentTransactionHandle.Text);
 
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     form.m_txtInputData.Text = "100";
                     form.m_btnPaymentCash.PerformClick();
                     Assert.Contains("CASHBACK : 0.40 TL", form.textBox1.Text);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
-                    Assert.Contains("TEŞEKKÜR EDERİZ", NewPaper(paper));
+                    Assert.Contains("TEŞEKKÜR EDERİZ", Ui.PaperSince(paper));
                 }
             });
         }
@@ -289,13 +270,13 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     var seen = Ui.Answer(() => form.m_taxFreeTicketMenuItem.PerformClick(), "AYSE", "YILMAZ", "U1234567", "BERLIN", "DE");
                     Assert.Equal(5, seen.Count);
                     Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
                     Sell(form);
                     PayRest(form);
-                    Assert.Contains("YOLCU: AYSE YILMAZ", NewPaper(paper));
+                    Assert.Contains("YOLCU: AYSE YILMAZ", Ui.PaperSince(paper));
 
                     Ui.Answer(() => form.m_taxFreeTicketMenuItem.PerformClick(), "AYSE", Ui.Cancel);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
@@ -313,10 +294,10 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    long paper = PaperLength();
+                    long paper = Ui.PaperLength();
                     Ui.Answer(() => form.m_ParkingEntryMenuItem.PerformClick(), "06 XYZ 42");
                     Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
-                    Assert.Contains("06 XYZ 42", NewPaper(paper));
+                    Assert.Contains("06 XYZ 42", Ui.PaperSince(paper));
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
                 }
             });
@@ -389,13 +370,13 @@ namespace Tests
                     form.m_txtInputData.Text = "2X8690000000035";
                     form.m_SalePluToolStripMenuItem.PerformClick();
 
-                    Ui.Answer(() => form.m_btnMusteriSorgu.PerformClick(), Row(0), Row(2), "C-42");
+                    Ui.Answer(() => form.m_btnMusteriSorgu.PerformClick(), Ui.Row(0), Ui.Row(2), "C-42");
                     Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
                     Assert.Contains("SADAKAT", Ticket(form));
                     form.m_btnReloadTransaction.PerformClick();
                     Assert.Contains("TOPLAM    : 499.00 TL", Ticket(form));
 
-                    Ui.Answer(() => form.m_btnLoyaltyIslem.PerformClick(), Row(0));
+                    Ui.Answer(() => form.m_btnLoyaltyIslem.PerformClick(), Ui.Row(0));
                     Assert.True(form.groupBox17.Visible);
                     Assert.Same(form.tabPage3, form.tabControl1.SelectedTab);
                     Assert.Contains("C-42", form.m_lblKampanya.Text);

@@ -16,18 +16,12 @@ namespace Tests
     {
         static readonly Action<Form> Keep = f => { };   // the dialog as it opened, then OK
 
-        static Action<Form> Row(int index)
-        {
-            return f => Ui.All(f).OfType<ListBox>().First().SelectedIndex = index;
-        }
-
         /// <summary>What the ECR printed while action ran.</summary>
         static string Printed(Action action)
         {
-            long start = File.Exists(Ui.Paper) ? new FileInfo(Ui.Paper).Length : 0;
+            long start = Ui.PaperLength();
             action();
-            byte[] all = File.Exists(Ui.Paper) ? File.ReadAllBytes(Ui.Paper) : new byte[0];
-            return Encoding.UTF8.GetString(all, (int)start, all.Length - (int)start);
+            return Ui.PaperSince(start);
         }
 
         /// <summary>Runs the radio's function from the function tab, answering its dialogs.</summary>
@@ -271,7 +265,7 @@ namespace Tests
                 for (int index = 0; index < cases.Length; index++)
                 {
                     form.m_txtInputData.Text = "5000";
-                    object[] answers = new object[] { Row(0), Keep, Row(index) }.Concat(cases[index].Answers).Concat(new object[] { "TERM0001" }).ToArray();
+                    object[] answers = new object[] { Ui.Row(0), Keep, Ui.Row(index) }.Concat(cases[index].Answers).Concat(new object[] { "TERM0001" }).ToArray();
                     List<string> seen = null;
                     string paper = Printed(() => seen = Function(form, form.m_rbFunction17, answers));
 
@@ -292,7 +286,7 @@ namespace Tests
             WithForm(form =>
             {
                 form.m_txtInputData.Text = "900";
-                string paper = Printed(() => Function(form, form.m_rbFunction28, Row(1), "TERM0002", "7", "42"));
+                string paper = Printed(() => Function(form, form.m_rbFunction28, Ui.Row(1), "TERM0002", "7", "42"));
                 Ok(form);
                 Assert.Contains("DENEME BANKASI", paper);
                 Assert.Contains("BANKA İPTAL", paper);
@@ -300,7 +294,7 @@ namespace Tests
 
                 form.m_txtInputData.Text = "700";
                 List<string> seen = null;
-                paper = Printed(() => seen = Function(form, form.m_rbFunction36, Row(0), Row(2), "PRV123", Row(2)));
+                paper = Printed(() => seen = Function(form, form.m_rbFunction36, Ui.Row(0), Ui.Row(2), "PRV123", Ui.Row(2)));
                 Ok(form);
                 Assert.Equal(4, seen.Count);
                 Assert.Contains("ÖDEME UYGULAMASI İADE", paper);

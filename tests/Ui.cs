@@ -95,6 +95,28 @@ namespace Tests
             return seen;
         }
 
+        public static long PaperLength()
+        {
+            return File.Exists(Paper) ? new FileInfo(Paper).Length : 0;
+        }
+
+        /// <summary>
+        /// What the ECR printed since the paper had the given length.
+        /// </summary>
+        public static string PaperSince(long position)
+        {
+            byte[] all = File.Exists(Paper) ? File.ReadAllBytes(Paper) : new byte[0];
+            return System.Text.Encoding.UTF8.GetString(all, (int)position, all.Length - (int)position);
+        }
+
+        /// <summary>
+        /// An answer that selects the row of the dialog's list.
+        /// </summary>
+        public static Action<Form> Row(int index)
+        {
+            return f => All(f).OfType<ListBox>().First().SelectedIndex = index;
+        }
+
         public static IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
