@@ -249,6 +249,7 @@ namespace GmpSampleSim
 
                     // SaleInfo[0] is recreated on every attempt before the sale call fills it.
                     stTicket.SaleInfo[0] = new ST_SALEINFO();
+                    stItemList.Add(stItem);
                     result = Json_GMPSmartDLL.FP3_ItemSale(
                         CurrentInterface, GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket,
                         10000);
