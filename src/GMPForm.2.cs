@@ -373,6 +373,7 @@ namespace GmpSampleSim
 
                     DisplayTransaction(stTicket, false);
                 }
+                textBox1.Text = temp;
                 HandleErrorCode(ret1);
             }
         }

@@ -793,8 +793,7 @@ namespace GmpSampleSim
 
             {
                 #region Data Collection
-                // Only a name that is exactly one space is rejected; an empty name passes.
-                if (this.m_txtCariHesapCustName.Text.Equals(" "))
+                if (this.m_txtCariHesapCustName.Text.Equals(""))
                 {
                     MessageBox.Show("Lütfen Müşteri Adını giriniz!");
                     return;
@@ -859,11 +858,10 @@ namespace GmpSampleSim
         private void m_btnPaymentCash_Click(object sender, EventArgs e)
         {
             uint amount = 0;
-            ushort currency = (ushort)this.m_comboBoxCurrency.SelectedIndex;
+            ushort currency = this.m_comboBoxCurrency.SelectedIndex == -1 ? (ushort)0 : Convert.ToUInt16(this.m_comboBoxCurrency.Text.Substring(0, 3));
             ST_PAYMENT_REQUEST[] paymentRequest = new ST_PAYMENT_REQUEST[1];
 
-            // No currency selection is treated as index 0, and index 0 is sent as the TL currency
-            // code.
+            // No currency selection selects the first row and sends the TL currency code.
             if (this.m_comboBoxCurrency.SelectedIndex == -1)
             {
                 this.m_comboBoxCurrency.SelectedIndex = 0;
@@ -909,7 +907,7 @@ namespace GmpSampleSim
         {
             if (e.KeyChar == '\r')
             {
-                this.DepartmentSaleTest(1);
+                this.DepartmentSale(TTicketType.TProcessSale, 1, m_txtPluBarcode.Text, "", 1, getAmount(m_txtInputData.Text) / 100.0);
                 m_txtPluBarcode.Text = "";
                 m_txtPluBarcode.Focus();
             }

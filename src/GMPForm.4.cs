@@ -42,8 +42,8 @@ namespace GmpSampleSim
             if (m_comboBoxCurrency.SelectedIndex == -1)
                 if (m_comboBoxCurrency.Items.Count > 0)
                     m_comboBoxCurrency.SelectedIndex = 0;
-            // This holds the combo index and not a code. Index 0 is replaced by 949 further down.
-            ushort currencyCode = (ushort)m_comboBoxCurrency.SelectedIndex;
+            // The row begins with the numeric currency code; no row (0) is replaced by 949 further down.
+            ushort currencyCode = m_comboBoxCurrency.SelectedIndex == -1 ? (ushort)0 : Convert.ToUInt16(m_comboBoxCurrency.Text.Substring(0, 3));
             uint paymentamount;
 
             result = Json_GMPSmartDLL.FP3_GetPaymentApplicationInfo(CurrentInterface, ref byFlag, ref byAppCount,
@@ -166,7 +166,7 @@ namespace GmpSampleSim
 
             ushort currencyCode = 949; /* TL */
             string itemName = inName;
-            string itemBarcode = "";
+            string itemBarcode = inBarcode;
             // Amount goes to minor units and quantity to thousandths, matching countPrecition 3. A
             // total of 12.34 gives 1234, and a quantity of 1.5 gives 1500.
             int itemAmount = Convert.ToInt32(inTotal * 100);
@@ -389,6 +389,8 @@ namespace GmpSampleSim
                             DisplayTransaction(stTicket, false);
                         }
                     }
+                    if (result != 0)
+                        stItemList.Remove(stItem);
 
                     if (result != 0x081D)
                     {

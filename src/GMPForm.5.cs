@@ -423,6 +423,11 @@ namespace GmpSampleSim
             groupBox14.Visible = false;
         }
 
+        private void chkBackground_CheckedChanged(object sender, EventArgs e)
+        {
+            isBackground = (byte)(chkBackground.Checked ? 1 : 0);
+        }
+
         private void groupBox17_VisibleChanged(object sender, EventArgs e)
         {
             m_lblKampanya.Text = String.Format("{0}\nBKM ID : {1}  SERVİS : {2}\nMÜŞTERİ : {3}", KampanyaName, KampanyaBkmId, KampanyaServiceId, KampanyaCustomerId);
@@ -437,6 +442,9 @@ namespace GmpSampleSim
                 HandleErrorCode(0x0802);
                 return;
             }
+            // The first command queued after a send starts a new batch.
+            if (m_listBatchCommand.Items.OfType<BatchCommand>().Any(c => c.Data == null))
+                m_listBatchCommand.Items.Clear();
             BatchCommand command = new BatchCommand { Text = String.Format("{0} ({1:X6})", name, code), Data = new byte[len] };
             Array.Copy(data, command.Data, len);
             m_listBatchCommand.Items.Add(command);
@@ -460,7 +468,7 @@ namespace GmpSampleSim
         }
 
         /// <summary>
-        /// Sends the queued commands as one batch and shows each command's result and the ticket.
+        /// Sends the commands queued since the last send as one batch and shows each command's result and the ticket.
         /// </summary>
         private void m_btnSendOnCable_Click(object sender, EventArgs e)
         {
@@ -472,10 +480,11 @@ namespace GmpSampleSim
                 if (GetTransactionHandle(CurrentInterface) != 0)
                     OnBnClickedButtonVoidAll();
             }
-            List<BatchCommand> commands = m_listBatchCommand.Items.OfType<BatchCommand>().ToList();
+            List<BatchCommand> commands = m_listBatchCommand.Items.OfType<BatchCommand>().Where(c => c.Data != null).ToList();
             if (commands.Count == 0)
                 return;
             byte[] buffer = commands.SelectMany(c => c.Data).ToArray();
+            commands.ForEach(c => c.Data = null);
             ulong before = GetTransactionHandle(CurrentInterface);
             ulong hTrx = before;
             uint[] returnCodes = new uint[0];
@@ -631,8 +640,16 @@ namespace GmpSampleSim
             GetPaymentTest(paymentRequest, 1);
         }
 
+        /// <summary>
+        /// Voids the open ticket; while a receipt file prints (iptal.xml) it cancels that receipt.
+        /// </summary>
         private void btnCancelReceipt_Click(object sender, EventArgs e)
         {
+            if (!inPrinting)
+            {
+                OnBnClickedButtonVoidAll();
+                return;
+            }
             isCancelled = true;
             BeginInvoke((Action)(() => AddToLog("Fiş iptal istendi", Color.Red)));
         }

@@ -206,17 +206,19 @@ namespace GmpSampleSim
             //
             // tabPage3 - Satış
             //
-            PlaceControl(this.tabPage3, this.groupBox16, "groupBox16", "Satış", 8, 6, 340, 130);
-            PlaceControl(this.groupBox16, new Label(), "lblPluBarcode", "Barkod", 10, 27, 65, 20);
-            this.m_txtPluBarcode = PlaceControl(this.groupBox16, new TextBox(), "m_txtPluBarcode", "", 80, 24, 245, 23);
-            this.m_txtPluBarcode.KeyPress += new KeyPressEventHandler(this.m_txtPluBarcode_KeyPress);
-            this.m_chcTaxFreeActive = PlaceControl(this.groupBox16, new CheckBox(), "m_chcTaxFreeActive", "Tax Free Aktif", 10, 60, 310, 22);
-            this.m_chcTaxFreeActive2 = PlaceControl(this.groupBox16, new CheckBox(), "m_chcTaxFreeActive2", "Tax Free Aktif 2", 10, 88, 310, 22);
+            PlaceControl(this.tabPage3, this.groupBox16, "groupBox16", "Kampanya", 8, 6, 340, 130);
+            this.m_chcSaleWithoutCampaign = PlaceControl(this.groupBox16, new CheckBox(), "m_chcSaleWithoutCampaign", "Kampanyasız satış", 10, 24, 310, 22);
 
             PlaceControl(this.tabPage3, this.groupBox17, "groupBox17", "Kampanya", 8, 6, 340, 130);
             this.groupBox17.Visible = false;
             this.groupBox17.VisibleChanged += new EventHandler(this.groupBox17_VisibleChanged);
             this.m_lblKampanya = PlaceControl(this.groupBox17, new Label(), "m_lblKampanya", "", 10, 22, 320, 100);
+
+            PlaceControl(this.tabPage3, new Label(), "lblPluBarcode", "Barkod", 18, 149, 65, 20);
+            this.m_txtPluBarcode = PlaceControl(this.tabPage3, new TextBox(), "m_txtPluBarcode", "", 88, 146, 245, 23);
+            this.m_txtPluBarcode.KeyPress += new KeyPressEventHandler(this.m_txtPluBarcode_KeyPress);
+            this.m_chcTaxFreeActive = PlaceControl(this.tabPage3, new CheckBox(), "m_chcTaxFreeActive", "Tax Free Aktif", 18, 178, 310, 22);
+            this.m_chcTaxFreeActive2 = PlaceControl(this.tabPage3, new CheckBox(), "m_chcTaxFreeActive2", "Tax Free Aktif 2", 18, 204, 310, 22);
 
             this.chkBanka = PlaceControl(this.tabPage3, new CheckBox(), "chkBanka", "Banka Seç", 360, 6, 340, 22);
             this.m_chcManualPanEntryNotAllowed = PlaceControl(this.tabPage3, new CheckBox(), "m_chcManualPanEntryNotAllowed", "Manuel PAN girişine izin verme", 360, 30, 340, 22);
@@ -224,7 +226,6 @@ namespace GmpSampleSim
             this.m_chcAllInputFromEcr = PlaceControl(this.tabPage3, new CheckBox(), "m_chcAllInputFromEcr", "Tüm girişler ÖKC'den", 360, 78, 340, 22);
             this.m_chcDoNotAskForMissingLoyaltyPoint = PlaceControl(this.tabPage3, new CheckBox(), "m_chcDoNotAskForMissingLoyaltyPoint", "Eksik puanı sorma", 360, 102, 340, 22);
             this.m_chcAuthorisationForInvoicePayment = PlaceControl(this.tabPage3, new CheckBox(), "m_chcAuthorisationForInvoicePayment", "Fatura ödemesi için provizyon", 360, 126, 340, 22);
-            this.m_chcSaleWithoutCampaign = PlaceControl(this.tabPage3, new CheckBox(), "m_chcSaleWithoutCampaign", "Kampanyasız satış", 360, 150, 340, 22);
 
             this.m_btnPaymentCash = PlaceControl(this, new Button(), "m_btnPaymentCash", "NAKİT", 732, 242, 114, 30);
             this.m_btnPaymentCash.Click += new EventHandler(this.m_btnPaymentCash_Click);
@@ -475,9 +476,11 @@ namespace GmpSampleSim
             this.cmbFisTip.SelectedIndex = 0;
 
             PlaceControl(this, new Label(), "lblCurrentTransactionHandle", "Handle", 732, 153, 55, 20);
-            this.m_lblCurrentTransactionHandle = PlaceControl(this, new Label(), "m_lblCurrentTransactionHandle", "0", 790, 150, 150, 22);
+            this.m_lblCurrentTransactionHandle = PlaceControl(this, new Label(), "m_lblCurrentTransactionHandle", "0", 790, 150, 76, 22);
             this.m_lblCurrentTransactionHandle.BorderStyle = BorderStyle.Fixed3D;
             this.m_lblCurrentTransactionHandle.DoubleClick += new EventHandler(this.m_lblCurrentTransactionHandle_DoubleClick);
+            this.chkBackground = PlaceControl(this, new CheckBox(), "chkBackground", "Arka Plan", 870, 150, 76, 22);
+            this.chkBackground.CheckedChanged += new EventHandler(this.chkBackground_CheckedChanged);
             this.m_lblProcDate = PlaceControl(this, new Label(), "m_lblProcDate", "", 946, 153, 70, 20);
             this.m_lblProcTime = PlaceControl(this, new Label(), "m_lblProcTime", "", 1020, 153, 74, 20);
             this.m_lblErrorCode = PlaceControl(this, new Label(), "m_lblErrorCode", "", 732, 178, 362, 40);
@@ -491,7 +494,7 @@ namespace GmpSampleSim
             this.m_treeHandleList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
             this.m_treeHandleList.NodeMouseClick += new TreeNodeMouseClickEventHandler(this.m_treeHandleList_NodeMouseClick);
             foreach (Control c in new Control[] { this.m_btnStartPairing, this.btnCancelReceipt, this.btnClose, this.m_txtInputData,
-                this.m_comboBoxCurrency, this.grpMode, this.cmbFisTip, this.m_lblCurrentTransactionHandle, this.m_lblProcDate,
+                this.m_comboBoxCurrency, this.grpMode, this.cmbFisTip, this.m_lblCurrentTransactionHandle, this.chkBackground, this.m_lblProcDate,
                 this.m_lblProcTime, this.m_lblErrorCode, this.progressBar1, this.m_btnPaymentCash, this.m_btnOtherPayment_034,
                 this.m_btn_049, this.m_btn_053, this.m_btn_032 })
                 c.Anchor = AnchorStyles.Top | AnchorStyles.Right;
@@ -597,6 +600,7 @@ namespace GmpSampleSim
         public Button btnClear;
         public Button btnClose;
         public Button btnCancelReceipt;
+        public CheckBox chkBackground;
         public ComboBox cmbFisTip;
 
         // Tabs

@@ -855,8 +855,8 @@ namespace GmpSampleSim
             int selected = m_ListBitmapFiles.SelectedIndex;
             if (selected < 0) return;
 
-            // Despite the method name, this only makes sure the directory is known and then
-            // refreshes the list. The selected index is used only to require a selection.
+            // The directory is read first when it is not known yet. The selected file (the row's
+            // text before its size) is removed from it and the list refreshed.
             string fileName = GMP_Tools.SetEncoding(m_FileDirBitmap);
             if (fileName[0] == '\0')
             {
@@ -865,6 +865,11 @@ namespace GmpSampleSim
                     m_btnGetBitmapFiles.Text = GMP_Tools.SetEncoding(m_FileDirBitmap);
             }
 
+            if (ret == 0)
+            {
+                string row = m_ListBitmapFiles.Items[selected].ToString();
+                ret = GMPSmartDLL.FP3_FileSystem_FileRemove(CurrentInterface, Encoding.Default.GetBytes(GMP_Tools.GetStringFromBytes(m_FileDirBitmap) + "/" + row.Substring(0, row.LastIndexOf(' ')) + "\0"));
+            }
             if (ret == 0)
                 ListBitmapFiles(fileName);
 

@@ -40,14 +40,18 @@ namespace Tests
                 {
                     long paper = Ui.PaperLength();
                     form.m_rbBatchMode.Checked = true;
-                    form.m_openHandleMenuItem.PerformClick();
-                    form.ticketHeader_001.PerformClick();
-                    DepartmentSale(form, "TOPLU URUN", 12.5);
-                    form.m_txtInputData.Text = "2000";
-                    form.m_btnPaymentCash.PerformClick();
-                    form.m_printBeforeMfMenuItem.PerformClick();
-                    form.m_printMfMenuItem.PerformClick();
-                    form.m_closeHandleMenuItem.PerformClick();
+                    Action<string> queueReceipt = name =>
+                    {
+                        form.m_openHandleMenuItem.PerformClick();
+                        form.ticketHeader_001.PerformClick();
+                        DepartmentSale(form, name, 12.5);
+                        form.m_txtInputData.Text = "2000";
+                        form.m_btnPaymentCash.PerformClick();
+                        form.m_printBeforeMfMenuItem.PerformClick();
+                        form.m_printMfMenuItem.PerformClick();
+                        form.m_closeHandleMenuItem.PerformClick();
+                    };
+                    queueReceipt("TOPLU URUN");
 
                     Assert.Equal(7, Batch(form).Length);
                     Assert.Equal(paper, Ui.PaperLength());
@@ -62,6 +66,21 @@ namespace Tests
                     Assert.Contains("PARA ÜSTÜ : 7.50 TL", ticket);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
                     Assert.Contains("TOPLU URUN", Ui.PaperSince(paper));
+
+                    // a sent batch is not sent again; the next command starts a new batch
+                    paper = Ui.PaperLength();
+                    form.m_btnSendOnCable.PerformClick();
+                    Assert.Equal(paper, Ui.PaperLength());
+                    Assert.Equal(7, Batch(form).Length);
+                    queueReceipt("IKINCI FIS");
+                    Assert.DoesNotContain(Batch(form), line => line.Contains("->"));
+                    form.m_btnSendOnCable.PerformClick();
+                    Assert.Equal(7, Batch(form).Count(line => line.EndsWith("-> 0x0000")));
+                    Assert.Single(Ui.PaperSince(paper).Split('\n'), line => line.StartsWith("FİŞ NO"));
+                    Assert.Contains("IKINCI FIS", Ui.PaperSince(paper));
+
+                    form.btnCancelReceipt.PerformClick();
+                    Assert.StartsWith("prepare_VoidAll", Batch(form).Single());
                 }
             });
         }
@@ -236,7 +255,7 @@ namespace Tests
                     AssertDone(Drop(form, string.Format(SaleXml, "satis", "BRUT", 0.5), "brut"));
                     string printed = Ui.PaperSince(paper);
                     // 2 x 4.00 - 1.00, 6.00 - 0.50, then 0.50 off the whole: 12.00 (lines count per packet)
-                    Assert.Matches(@"BRUT A .*\*8,00\n.*\n +İNDİRİM +-1,00\nBRUT B .*\*6,00\n.*\n +İNDİRİM +-0,50\n", printed);
+                    Assert.Matches(@"BRUT A .*\*8,00\n.*\n  8690001\n +İNDİRİM +-1,00\nBRUT B .*\*6,00\n.*\n  8690002\n +İNDİRİM +-0,50\n", printed);
                     Assert.Matches(@"\nİNDİRİM +-0,50\n.*\nTOPLAM +\*12,00\n", printed);
                 }
             });
@@ -276,6 +295,19 @@ namespace Tests
                     Assert.DoesNotContain("IPTAL B", printed);
                     Assert.Contains(form.lblLog1.Items.Cast<ListViewItem>(), i => i.Text.Contains("Fiş İptal Edildi"));
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+
+                    // with no file printing, Fiş İptal voids the open ticket
+                    form.m_rbSingleMode.Checked = true;
+                    DepartmentSale(form, "ELDEN A", 2);
+                    DepartmentSale(form, "ELDEN B", 3);
+                    paper = Ui.PaperLength();
+                    form.btnCancelReceipt.PerformClick();
+                    Assert.Matches(@"FİŞ İPTAL \*\*\*\nELDEN A .*\n.*\nELDEN B ", Ui.PaperSince(paper));
+                    Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+                    DepartmentSale(form, "YENI", 1);
+                    Assert.NotEqual("00000000", form.m_lblCurrentTransactionHandle.Text);
+                    Assert.Equal("YENI", form.m_listTransaction.Items[1].ToString().Substring(0, 4));
+                    form.btnCancelReceipt.PerformClick();
                 }
             });
         }

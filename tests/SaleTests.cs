@@ -14,9 +14,14 @@ namespace Tests
             return String.Join("\n", form.m_listTransaction.Items.Cast<object>());
         }
 
-        static void Sell(GMPForm form)
+        /// <summary>
+        /// Enter in the barcode box: sells the barcode, or department 1 when it is empty, at the
+        /// amount box's kuruş (empty: the ECR's own price, 1.00 TL for department 1).
+        /// </summary>
+        static void Sell(GMPForm form, string barcode = "", string amount = "")
         {
-            form.m_txtPluBarcode.Text = "1";
+            form.m_txtPluBarcode.Text = barcode;
+            form.m_txtInputData.Text = amount;
             StartTests.SendEnter(form);
             Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
         }
@@ -39,20 +44,36 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    form.isBackground = 1;
-                    form.m_openHandleMenuItem.PerformClick();
-                    form.isBackground = 0;
+                    form.chkBackground.Checked = true;
+                    form.m_txtPluBarcode.Text = "";
+                    StartTests.SendEnter(form);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+                    form.chkBackground.Checked = false;
+                    form.m_getUniqueIDMenuItem.PerformClick();
+                    Sell(form, "", "700");
+                    string front = form.m_lblCurrentTransactionHandle.Text;
 
                     form.m_btnStatus02.PerformClick();
 
                     TreeNode handle = form.m_treeHandleList.Nodes[0].Nodes.Cast<TreeNode>().Single();
                     Assert.EndsWith("(BG)", handle.Text);
+                    Assert.DoesNotContain(front, handle.Text);
                     form.m_treeHandleList.SelectedNode = handle;
                     form.mnu.Items[0].PerformClick();
-                    Assert.Equal(handle.Text, form.m_lblCurrentTransactionHandle.Text);
-                    form.m_closeHandleMenuItem.PerformClick();
-                    Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
+                    Assert.Equal(handle.Text.Substring(0, 8), form.m_lblCurrentTransactionHandle.Text);
+                    Assert.Contains("TOPLAM    : 0.00 TL", Ticket(form));
+                    form.btnCancelReceipt.PerformClick();   // Fiş İptal voids the ticket in front
+                    Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+
+                    form.m_btnStatus01.PerformClick();
+                    form.m_treeHandleList.SelectedNode = form.m_treeHandleList.Nodes[0].Nodes.Cast<TreeNode>().Single();
+                    form.mnu.Items[0].PerformClick();
+                    Assert.Equal(front, form.m_lblCurrentTransactionHandle.Text);
+                    Assert.Contains("TOPLAM    : 7.00 TL", Ticket(form));
+                    long paper = Ui.PaperLength();
+                    form.btnCancelReceipt.PerformClick();
+                    Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+                    Assert.Matches(@"FİŞ İPTAL \*\*\*\nGIDA .*7,00\n", Ui.PaperSince(paper));
                 }
             });
         }
@@ -78,20 +99,70 @@ namespace Tests
         }
 
         [Fact]
-        public void DepartmentSaleAndReloadShowTheItem()
+        public void EnterSellsFromTheBoxesOrQueuesInBatchModeAndReloadShowsTheItems()
         {
             Ui.Run(() =>
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
+                    long paper = Ui.PaperLength();
+                    form.m_chcTaxFreeActive.Checked = true;
+                    Sell(form, "", "250");
+                    Assert.Contains("TOPLAM    : 2.50 TL", Ticket(form));
+                    Assert.False(form.m_chcTaxFreeActive.Checked);
+                    Assert.Equal("", form.m_txtInputData.Text);
                     Sell(form);
-                    Assert.NotEqual("00000000", form.m_lblCurrentTransactionHandle.Text);
+                    Sell(form, "8690000000028");
+                    form.m_txtPluBarcode.Text = "123";
+                    StartTests.SendEnter(form);
+                    Assert.StartsWith("0x0803", form.m_lblErrorCode.Text);
                     form.m_listTransaction.Items.Clear();
                     form.tabControl1.SelectedTab = form.tabPage3;
                     form.m_btnReloadTransaction.PerformClick();
-                    Assert.Contains("TOPLAM    : 1.00 TL", Ticket(form));
+                    Assert.Contains("TOPLAM    : 13.50 TL", Ticket(form));
+                    PayRest(form);
+                    Assert.Matches("GIDA .*2,50\n.*\n  TAX FREE\nGIDA .*1,00\n.*\nEKMEK 350 GR .*10,00\n.*\n  8690000000028\nTOPKDV", Ui.PaperSince(paper));
+
+                    form.m_rbBatchMode.Checked = true;
+                    paper = Ui.PaperLength();
+                    form.m_openHandleMenuItem.PerformClick();
+                    Sell(form, "", "300");
+                    Assert.Equal(paper, Ui.PaperLength());
+                    Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+                    Assert.StartsWith("prepare_ItemSale", form.m_listBatchCommand.Items[1].ToString());
+                    form.tabControl1.SelectedTab = form.tabPage6;
+                    form.m_btnSendOnCable.PerformClick();
+                    Assert.Contains("TOPLAM    : 3.00 TL", Ticket(form));
+                    form.m_rbSingleMode.Checked = true;
                     PayRest(form);
                 }
+            });
+        }
+
+        [Fact]
+        public void ReceiptLimitOffersTheInvoiceAndResellsTheItems()
+        {
+            Ui.Run(() =>
+            {
+                Environment.SetEnvironmentVariable("GMP_STUB_RECEIPT_LIMIT", "1000");
+                try
+                {
+                    using (GMPForm form = Ui.PairedForm())
+                    {
+                        Sell(form, "", "600");
+                        long paper = Ui.PaperLength();
+                        string question = "Fiş limiti aşıldı. Faturalı işleme geçmek ister misiniz?";
+                        form.m_txtInputData.Text = "500";
+                        Assert.Equal(question, Ui.Answer(() => StartTests.SendEnter(form), Ui.Cancel).Single());
+                        Assert.Equal(paper, Ui.PaperLength());
+                        form.m_txtInputData.Text = "450";
+                        Assert.Equal(question, Ui.Answer(() => StartTests.SendEnter(form), "OK").Single());
+                        Assert.Contains("TOPLAM    : 10.50 TL", Ticket(form));
+                        PayRest(form);
+                        Assert.Matches(@"FİŞ İPTAL \*\*\*\nGIDA .*6,00\n(.*\n)*.*FATURA\n(.*\n)*GIDA .*6,00\n.*\nGIDA .*4,50\n", Ui.PaperSince(paper));
+                    }
+                }
+                finally { Environment.SetEnvironmentVariable("GMP_STUB_RECEIPT_LIMIT", null); }
             });
         }
 
@@ -170,6 +241,15 @@ namespace Tests
                     Assert.Contains("CASHBACK : 0.40 TL", form.textBox1.Text);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
                     Assert.Contains("TEŞEKKÜR EDERİZ", Ui.PaperSince(paper));
+
+                    // in the chosen currency: 1.00 USD pays 32.50 TL of a 10.00 TL ticket
+                    Sell(form, "", "1000");
+                    paper = Ui.PaperLength();
+                    form.m_comboBoxCurrency.SelectedIndex = 1;
+                    form.m_txtInputData.Text = "100";
+                    form.m_btnPaymentCash.PerformClick();
+                    Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
+                    Assert.Matches(@"NAKİT +\*32,50\n  USD 1,00\nPARA ÜSTÜ +\*22,50\n", Ui.PaperSince(paper));
                 }
             });
         }
@@ -227,6 +307,7 @@ namespace Tests
                     Sell(form);
                     form.m_jumpToECRSinglePaymentMenuItem.PerformClick();
                     Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
+                    Assert.Equal("TOPLAM : 1.00 TL\r\nKALAN : 0.00 TL", form.textBox1.Text);
                     Assert.Contains("ÖDENEN    : 1.00 TL", Ticket(form));
                     form.m_printBeforeMfMenuItem.PerformClick();
                     form.m_printMfMenuItem.PerformClick();
@@ -346,6 +427,7 @@ namespace Tests
 
                     Assert.Equal("Lütfen tutar giriniz!", send());
                     form.m_txtInputData.Text = "3000";
+                    Assert.Equal("Lütfen Müşteri Adını giriniz!", send());
                     form.m_txtCariHesapCustName.Text = "ALI VELI";
                     Assert.Equal("Lütfen TCKN ya da VKN giriniz!", send());
                     form.m_txtCariHesapVKN.Text = "1234567890";
@@ -353,7 +435,9 @@ namespace Tests
                     form.m_txtCariHesapDokumanNo.Text = "A-1";
                     Assert.Null(send());
                     Assert.Contains("TOPLAM    : 30.00 TL", Ticket(form));
+                    long paper = Ui.PaperLength();
                     PayRest(form);
+                    Assert.Contains("ALI VELI", Ui.PaperSince(paper));
                 }
             });
         }
@@ -380,6 +464,8 @@ namespace Tests
                     Assert.True(form.groupBox17.Visible);
                     Assert.Same(form.tabPage3, form.tabControl1.SelectedTab);
                     Assert.Contains("C-42", form.m_lblKampanya.Text);
+                    Assert.True(form.m_txtPluBarcode.Visible && form.m_chcTaxFreeActive.Visible && form.m_chcTaxFreeActive2.Visible);
+                    Sell(form);
                     PayRest(form);
                 }
             });

@@ -373,11 +373,15 @@ namespace Tests
                 Assert.Equal("Download Status 100", form.Text);
                 Assert.Contains(listed, form.m_ListBitmapFiles.Items.Cast<string>());
 
-                form.m_ListBitmapFiles.SelectedIndex = 0;
+                form.m_btnRemoveBitmapFiles.PerformClick();   // no selection: nothing removed
+                Assert.Contains(listed, form.m_ListBitmapFiles.Items.Cast<string>());
+                form.m_ListBitmapFiles.SelectedItem = listed;
                 form.m_lblErrorCode.Text = "";
                 form.m_btnRemoveBitmapFiles.PerformClick();
                 Ok(form);
-                Assert.Equal(-1, form.m_ListBitmapFiles.SelectedIndex);
+                form.m_btnGetBitmapFiles.PerformClick();
+                Assert.DoesNotContain(listed, form.m_ListBitmapFiles.Items.Cast<string>());
+                Assert.Contains("LOGO.BMP 94", form.m_ListBitmapFiles.Items.Cast<string>());
             });
         }
 

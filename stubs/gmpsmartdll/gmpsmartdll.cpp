@@ -144,7 +144,7 @@ static const int HEADER_CAPACITY = 50;
 static const int64_t EKU_CAPACITY = 8 << 20;
 static const int taxRates[8] = {0, 100, 800, 1800, 2000, 1000, 0, 0};
 static vector<Dept> depts = {
-    {"GIDA", 2, 1, 0, 100000000}, {"EKMEK", 1, 1, 1000, 100000000}, {"ICECEK", 3, 1, 0, 100000000},
+    {"GIDA", 2, 1, 100, 100000000}, {"EKMEK", 1, 1, 1000, 100000000}, {"ICECEK", 3, 1, 0, 100000000},
     {"TEMIZLIK", 4, 1, 0, 100000000}, {"KIRTASIYE", 4, 1, 0, 100000000}, {"GIYIM", 5, 1, 0, 100000000},
     {"MEYVE SEBZE", 2, 2, 0, 100000000}, {"ET URUNLERI", 2, 2, 0, 100000000}, {"SARKUTERI", 2, 2, 0, 100000000},
     {"HIZMET", 4, 1, 0, 100000000}, {"MUHTELIF", 3, 1, 0, 100000000}, {"VERGISIZ", 0, 1, 0, 100000000}};
