@@ -479,10 +479,10 @@ namespace GmpSampleSim
             this.m_lblCurrentTransactionHandle = PlaceControl(this, new Label(), "m_lblCurrentTransactionHandle", "0", 790, 150, 76, 22);
             this.m_lblCurrentTransactionHandle.BorderStyle = BorderStyle.Fixed3D;
             this.m_lblCurrentTransactionHandle.DoubleClick += new EventHandler(this.m_lblCurrentTransactionHandle_DoubleClick);
-            this.chkBackground = PlaceControl(this, new CheckBox(), "chkBackground", "Arka Plan", 870, 150, 76, 22);
+            this.chkBackground = PlaceControl(this, new CheckBox(), "chkBackground", "Arka Plan", 868, 150, 96, 22);
             this.chkBackground.CheckedChanged += new EventHandler(this.chkBackground_CheckedChanged);
-            this.m_lblProcDate = PlaceControl(this, new Label(), "m_lblProcDate", "", 946, 153, 70, 20);
-            this.m_lblProcTime = PlaceControl(this, new Label(), "m_lblProcTime", "", 1020, 153, 74, 20);
+            this.m_lblProcDate = PlaceControl(this, new Label(), "m_lblProcDate", "", 966, 153, 62, 20);
+            this.m_lblProcTime = PlaceControl(this, new Label(), "m_lblProcTime", "", 1030, 153, 64, 20);
             this.m_lblErrorCode = PlaceControl(this, new Label(), "m_lblErrorCode", "", 732, 178, 362, 40);
             this.m_lblErrorCode.BorderStyle = BorderStyle.Fixed3D;
             this.m_lblErrorCode.ForeColor = Color.DarkRed;
