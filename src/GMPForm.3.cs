@@ -95,9 +95,7 @@ namespace GmpSampleSim
                 return;
             }
 
-            // u16BKMId is a value, so comparing it with null through Equals is always false and
-            // this branch never returns.
-            if (appForm.pstPaymentApplicationInfoSelected.u16BKMId.Equals(null))
+            if (appForm.pstPaymentApplicationInfoSelected.u16BKMId == 0)
             {
                 MessageBox.Show("UYGULAMA ID = 0");
                 return;
@@ -128,7 +126,7 @@ namespace GmpSampleSim
             if (appForm.ShowDialog() != DialogResult.OK)
                 return;
 
-            if (appForm.m_stLoyaltyServiceInfo == null)
+            if (appForm.pstLoyaltyServiceInfoSelected == null)
             {
                 MessageBox.Show("Lütfen Servis Seçiniz");
                 return;
@@ -141,8 +139,6 @@ namespace GmpSampleSim
 
             loyaltyCustomerQueryRequest.CustomerId = gif.textBox1.Text;
             loyaltyCustomerQueryRequest.CustomerIdType = 2;
-            // The request is filled from pstLoyaltyServiceInfoSelected, while the null check above
-            // tested m_stLoyaltyServiceInfo.
             loyaltyCustomerQueryRequest.ServiceId = appForm.pstLoyaltyServiceInfoSelected.ServiceId;
             loyaltyCustomerQueryRequest.u16AppId = appForm.pstLoyaltyServiceInfoSelected.u16AppId;
 
@@ -307,19 +303,22 @@ namespace GmpSampleSim
                 {
                     GMPForm.stDepartmentsTmp[i] = new ST_DEPARTMENT();
                 }
-                // The result of this read is overwritten by the department read below, so a
-                // failure here is not reported.
                 result = Json_GMPSmartDLL.FP3_GetTaxRates(CurrentInterface,
                                                          ref numberOfTotalTaxRates,
                                                          ref numberOfTotalRecordsReceived,
                                                          ref GMPForm.stTaxRatesTmp,
                                                          8);
-
-                result = Json_GMPSmartDLL.FP3_GetDepartments(CurrentInterface,
-                                                         ref numberOfTotalDepartments,
-                                                         ref numberOfTotalRecordsReceived,
-                                                         ref GMPForm.stDepartmentsTmp,
-                                                         12);
+                if (result == 0)
+                    result = Json_GMPSmartDLL.FP3_GetDepartments(CurrentInterface,
+                                                             ref numberOfTotalDepartments,
+                                                             ref numberOfTotalRecordsReceived,
+                                                             ref GMPForm.stDepartmentsTmp,
+                                                             12);
+                if (result != 0)
+                {
+                    HandleErrorCode(result);
+                    return (int)result;
+                }
 
                 int i1;
                 // The start snapshot counts as empty while every tax rate in it is zero; the first
@@ -380,6 +379,11 @@ namespace GmpSampleSim
                                                                     ref stDepartments,
                                                                     12);
                     ErrorClass.DisplayErrorMessage(result);
+                    if (result != 0)
+                    {
+                        HandleErrorCode(result);
+                        return (int)result;
+                    }
 
                     // Each department keeps its original rate value: its baseline tax index is
                     // looked up in the baseline rates and then matched to the slot holding that
@@ -413,11 +417,16 @@ namespace GmpSampleSim
                                                                             ref stDepartments,
                                                                             12,
                                                                             passForm.m_PASS);
+                            if (result != 0)
+                            {
+                                HandleErrorCode(result);
+                                return (int)result;
+                            }
                         }
                     }
                 }
 
-                // The sale is attempted after the tax check whatever the check or update returned.
+                // The sale is attempted after the tax check unless a read or the update failed.
                 result = this.StartTicket(TTicketType.TProcessSale);
                 if (result != 0)
                     return (int)result;
@@ -786,8 +795,9 @@ namespace GmpSampleSim
             {
                 Byte[] bytex = new Byte[1024];
                 int encodedLength = 0;
-                encodedLength = GMPSmartDLL.prepare_KasaAvans(bytex, bytex.Length, amount, "", "", "");
-                this.AddIntoCommandBatch("prepare_KasaAvans", 16747145, bytex, encodedLength);
+                encodedLength = GMPSmartDLL.prepare_CariHesap(bytex, bytex.Length, amount, this.m_txtCariHesapCustName.Text, this.m_txtCariHesapTCKN.Text,
+                    this.m_txtCariHesapVKN.Text, this.m_txtCariHesapDokumanNo.Text, this.m_dateCariHesapDate.Value.ToString("ddMMyy"));
+                this.AddIntoCommandBatch("prepare_CariHesap", 16747145, bytex, encodedLength);
                 return;
             }
 
@@ -1019,7 +1029,8 @@ namespace GmpSampleSim
             {
                 if (e.Name.ToLower().Equals("iptal.xml"))
                 {
-                    this.btnCancelReceipt.PerformClick();
+                    // The watcher's thread runs the cancel handler itself and touches no control.
+                    this.btnCancelReceipt_Click(this, EventArgs.Empty);
                 }
             }
             else

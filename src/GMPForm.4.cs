@@ -111,13 +111,16 @@ namespace GmpSampleSim
                 int payAmountBonus = 0;
 
                 // For subtypes 0 and 2 the installment count comes from the form's text and
-                // replaces the argument. Unparsable text gives 0.
+                // replaces the argument. Unparsable text gives 0; a count above 9 shows the form
+                // again, and cancelling it drops the payment.
                 if (stPaymentRequest[0].subtypeOfPayment == 0 || stPaymentRequest[0].subtypeOfPayment == 2)
                 {
                     do
                     {
                         int.TryParse(paymentAppForm.taksitSayisi, out numOfInstall);
-                    } while (numOfInstall > 9);
+                    } while (numOfInstall > 9 && paymentAppForm.ShowDialog() == DialogResult.OK);
+                    if (numOfInstall > 9)
+                        return;
                 }
                 // Subtype 3 sends the whole amount as the bonus amount too.
                 if (stPaymentRequest[0].subtypeOfPayment == 3)
@@ -243,7 +246,7 @@ namespace GmpSampleSim
                                 var frm = new GetInputForm("Exception Code", "", 2);
                                 DialogResult dr = frm.ShowDialog();
                                 if (dr == DialogResult.OK)
-                                    stItem.OnlineInvoiceItemExceptionCode = Convert.ToUInt16(frm.textBox1.Text);
+                                    UInt16.TryParse(frm.textBox1.Text, out stItem.OnlineInvoiceItemExceptionCode);
                             }
                     }
 
@@ -337,6 +340,7 @@ namespace GmpSampleSim
                                 if (result != 0)
                                 {
                                     HandleErrorCode(result);
+                                    return;
                                 }
                                 result = GMPSmartDLL.FP3_OptionFlags(
                                     CurrentInterface, GetTransactionHandle(CurrentInterface),
@@ -491,10 +495,11 @@ namespace GmpSampleSim
             }
             else
             {
-                StartTicket(TTicketType.TProcessSale);
-                result = Json_GMPSmartDLL.FP3_ItemSale(
-                    CurrentInterface, GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket,
-                    10000);
+                result = StartTicket(TTicketType.TProcessSale);
+                if (result == 0)
+                    result = Json_GMPSmartDLL.FP3_ItemSale(
+                        CurrentInterface, GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket,
+                        10000);
                 HandleErrorCode(result);
                 if (result == 0)
                     DisplayTransaction(stTicket, false);
@@ -622,9 +627,6 @@ namespace GmpSampleSim
                     m_printMfMenuItem.PerformClick();
 
                     m_closeHandleMenuItem.PerformClick();
-                    // This is cleared before the final send, so the success check at the end only
-                    // sees messages set from here on.
-                    generalErrorMessage = "";
 
                     tabControl1.SelectedTab = tabPage6;
                     m_btnSendOnCable.PerformClick();
@@ -756,7 +758,6 @@ namespace GmpSampleSim
                     m_printMfMenuItem.PerformClick();
 
                     m_closeHandleMenuItem.PerformClick();
-                    generalErrorMessage = "";
 
                     tabControl1.SelectedTab = tabPage6;
                     m_btnSendOnCable.PerformClick();

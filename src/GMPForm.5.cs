@@ -136,7 +136,7 @@ namespace GmpSampleSim
         /// <summary>
         /// Amounts are in hundredths: 1234 is shown as "12.34".
         /// </summary>
-        public string formatAmount(uint amount, ECurrency currency)
+        public string formatAmount(ulong amount, ECurrency currency)
         {
             return String.Format("{0}.{1:00}{2}", amount / 100, amount % 100, currency == ECurrency.CURRENCY_TL ? " TL" : "");
         }

@@ -65,6 +65,8 @@ namespace GmpSampleSim
         [DllImport(Dll, CharSet = CharSet.Ansi)]
         public static extern int prepare_KasaAvans([In, Out] byte[] buffer, int bufferLen, int amount, string name, string tckNo, string vkNo);
         [DllImport(Dll, CharSet = CharSet.Ansi)]
+        public static extern int prepare_CariHesap([In, Out] byte[] buffer, int bufferLen, int amount, string name, string tckNo, string vkNo, string documentNo, string documentDate);
+        [DllImport(Dll, CharSet = CharSet.Ansi)]
         public static extern int prepare_SetTaxFree([In, Out] byte[] buffer, int bufferLen, int flag, string name, string surname, string idNo, string city, string country);
         [DllImport(Dll)]
         public static extern int prepare_Adjust([In, Out] byte[] buffer, int bufferLen, byte adjustType, ushort index, uint value);

@@ -46,16 +46,16 @@ namespace GmpSampleSim
             TransactionInfo("serviceModeEntry       : " + pZReport.countOf.serviceModeEntry.ToString());
 
             TransactionInfo("*** TICKET TOTALS ***");
-            // Each total is cast to uint before formatting, so a value outside the uint range
-            // would not print correctly.
+            // Each total is cast to uint before formatting; the cumulative totals, which outgrow
+            // the uint range, are formatted whole.
             TransactionInfo("IncTotAmount        : " + formatAmount((uint)pZReport.IncTotAmount, ECurrency.CURRENCY_NONE));
             TransactionInfo("DecTotAmount        : " + formatAmount((uint)pZReport.DecTotAmount, ECurrency.CURRENCY_NONE));
             TransactionInfo("SaleVoidTotAmount   : " + formatAmount((uint)pZReport.SaleVoidTotAmount, ECurrency.CURRENCY_NONE));
             TransactionInfo("CorrectionTotAmount : " + formatAmount((uint)pZReport.CorrectionTotAmount, ECurrency.CURRENCY_NONE));
             TransactionInfo("DailyTotAmount      : " + formatAmount((uint)pZReport.DailyTotAmount, ECurrency.CURRENCY_NONE));
             TransactionInfo("DailyTotTax         : " + formatAmount((uint)pZReport.DailyTotTax, ECurrency.CURRENCY_NONE));
-            TransactionInfo("CumulativeTotAmount : " + formatAmount((uint)pZReport.CumulativeTotAmount, ECurrency.CURRENCY_NONE));
-            TransactionInfo("CumulativeTotTax    : " + formatAmount((uint)pZReport.CumulativeTotTax, ECurrency.CURRENCY_NONE));
+            TransactionInfo("CumulativeTotAmount : " + formatAmount(pZReport.CumulativeTotAmount, ECurrency.CURRENCY_NONE));
+            TransactionInfo("CumulativeTotTax    : " + formatAmount(pZReport.CumulativeTotTax, ECurrency.CURRENCY_NONE));
             TransactionInfo("AvansTotalAmount    : " + formatAmount((uint)pZReport.AvansTotalAmount, ECurrency.CURRENCY_NONE));
             TransactionInfo("OdemeTotalAmount    : " + formatAmount((uint)pZReport.OdemeTotalAmount, ECurrency.CURRENCY_NONE));
             TransactionInfo("TaxRefundTotalAmount: " + formatAmount((uint)pZReport.TaxRefundTotalAmount, ECurrency.CURRENCY_NONE));
@@ -231,10 +231,10 @@ namespace GmpSampleSim
 
             do
             {
-                // Requests the slots still free in the 256-entry buffer, starting at the number of
-                // records already received. The loop ends once that count reaches the total the
-                // terminal reports, or on the first non-zero return.
-                ret = Json_GMPSmartDLL.FP3_FunctionGetUniqueIdList(CurrentInterface, ref unique1, Convert.ToUInt16(256 - u16RequestedRecordNumber), u16RequestedRecordNumber, ref u16TotalRecordNumber, ref u16ReceivedRecordNumber, 50000);
+                // Requests up to the 256 entries of the buffer, starting at the number of records
+                // already received. The loop ends once that count reaches the total the terminal
+                // reports, or on the first non-zero return.
+                ret = Json_GMPSmartDLL.FP3_FunctionGetUniqueIdList(CurrentInterface, ref unique1, Convert.ToUInt16(unique1.Length), u16RequestedRecordNumber, ref u16TotalRecordNumber, ref u16ReceivedRecordNumber, 50000);
 
                 if (ret != 0)
                     break;
@@ -355,11 +355,11 @@ namespace GmpSampleSim
                 m_listTransaction.Items.Add(string.Format(Localization.UnitType.PadRight(30) + ": {0}", pluRecord.unitType));
                 m_listTransaction.Items.Add(string.Format(Localization.Changing.PadRight(30) + ": {0}", pluRecord.lastModified.ToString("X8")));
                 m_listTransaction.Items.Add(string.Format(("FLAG").PadRight(30) + ": {0}", pluRecord.flag.ToString("X8")));
-                // Amounts are in hundredths, and the fractional part is not zero-padded. For
-                // example 105 is shown as "1.5", not "1.05".
-                m_listTransaction.Items.Add(string.Format("FIYAT({0}) ".PadRight(30) + ": {1}.{2}", pluRecord.currency[0], pluRecord.amount[0] / 100, pluRecord.amount[0] % 100));
-                m_listTransaction.Items.Add(string.Format("FIYAT({0}) ".PadRight(30) + ": {1}.{2}", pluRecord.currency[1], pluRecord.amount[1] / 100, pluRecord.amount[1] % 100));
-                m_listTransaction.Items.Add(string.Format("FIYAT({0}) ".PadRight(30) + ": {1}.{2}", pluRecord.currency[2], pluRecord.amount[2] / 100, pluRecord.amount[2] % 100));
+                // Amounts are in hundredths, and the fractional part is zero-padded. For example
+                // 105 is shown as "1.05".
+                m_listTransaction.Items.Add(string.Format("FIYAT({0}) ".PadRight(30) + ": {1}.{2:00}", pluRecord.currency[0], pluRecord.amount[0] / 100, pluRecord.amount[0] % 100));
+                m_listTransaction.Items.Add(string.Format("FIYAT({0}) ".PadRight(30) + ": {1}.{2:00}", pluRecord.currency[1], pluRecord.amount[1] / 100, pluRecord.amount[1] % 100));
+                m_listTransaction.Items.Add(string.Format("FIYAT({0}) ".PadRight(30) + ": {1}.{2:00}", pluRecord.currency[2], pluRecord.amount[2] / 100, pluRecord.amount[2] % 100));
 
                 for (int i = 0; i < pluGroupCount; i++)
                 {
@@ -391,9 +391,12 @@ namespace GmpSampleSim
             byte unitType = 0;
             uint count_int = 0;
             // Input of the form "<count>X..." sets the item count from the digits before the first
-            // 'X'. The whole text, including that prefix, is still sent as the barcode.
+            // 'X', and the text after it is sent as the barcode.
             if (m_txtInputData.Text.Contains("X"))
+            {
                 count_int = Convert.ToUInt32(m_txtInputData.Text.Substring(0, m_txtInputData.Text.IndexOf('X')));
+                tempBarcode = m_txtInputData.Text.Substring(m_txtInputData.Text.IndexOf('X') + 1);
+            }
 
             byte precition = 0;
 
@@ -643,12 +646,13 @@ namespace GmpSampleSim
             }
 
             // Unless the earlier transaction was reloaded, the handle opened by this check is
-            // closed again, so pairing leaves no transaction running. ret is reset so that a
-            // missing handle counts as success.
+            // closed again, so pairing leaves no transaction running. ret is reset after the
+            // incomplete-transaction code so that a missing handle counts as success.
             if (respCode != 1)
             {
                 ulong handle = GetTransactionHandle(CurrentInterface);
-                ret = 0;
+                if (ret == 2080)
+                    ret = 0;
                 if (handle != 0)
                 {
                     ret = GMPSmartDLL.FP3_Close(CurrentInterface, handle, 10000);
@@ -745,7 +749,7 @@ namespace GmpSampleSim
             fdBitmapFileOpen.Filter = "Bitmap Files (*.bmp)|*.bmp";
             fdBitmapFileOpen.FilterIndex = 2;
             fdBitmapFileOpen.RestoreDirectory = true;
-            fdBitmapFileOpen.CheckFileExists = false;
+            fdBitmapFileOpen.CheckFileExists = true;
             fdBitmapFileOpen.Title = "Bitmap Dosyası Seçiniz..";
             DialogResult result = fdBitmapFileOpen.ShowDialog();
             radioButton17.Checked = true;
@@ -753,13 +757,15 @@ namespace GmpSampleSim
 
             string fileName = GMP_Tools.SetEncoding(m_FileDirBitmap);
             // The directory is read from the terminal only when the local buffer is still empty.
-            // Otherwise ret stays 0 and u16DataLen stays 0.
+            // Otherwise ret stays 0 and u16DataLen is the length of the known name.
             if (fileName[0] == '\0')
             {
                 ret = GMPSmartDLL.FP3_GetTlvData(CurrentInterface, 0xDFEDF8, m_FileDirBitmap, dataLen, ref u16DataLen);
                 if (ret == 0)
                     m_btnGetBitmapFiles.Text = GMP_Tools.SetEncoding(m_FileDirBitmap, 0, u16DataLen);
             }
+            else
+                u16DataLen = (short)Array.IndexOf(m_FileDirBitmap, (byte)0);
 
             if (ret == 0 && result == DialogResult.OK)
             {
@@ -768,8 +774,7 @@ namespace GmpSampleSim
                 {
                     byte[] bitmapFileName = new byte[128];
                     // The target path is built as directory + '/' + the bare file name, in a
-                    // 128-byte buffer. The copy length is u16DataLen, which is set only when the
-                    // directory was just read.
+                    // 128-byte buffer. The copy length is u16DataLen, the directory name's length.
                     Array.Copy(m_FileDirBitmap, 0, bitmapFileName, 0, u16DataLen);
 
                     bitmapFileName[u16DataLen] = (byte)'/';
@@ -871,7 +876,7 @@ namespace GmpSampleSim
                 ret = GMPSmartDLL.FP3_FileSystem_FileRemove(CurrentInterface, Encoding.Default.GetBytes(GMP_Tools.GetStringFromBytes(m_FileDirBitmap) + "/" + row.Substring(0, row.LastIndexOf(' ')) + "\0"));
             }
             if (ret == 0)
-                ListBitmapFiles(fileName);
+                ListBitmapFiles(GMP_Tools.SetEncoding(m_FileDirBitmap));
 
             HandleErrorCode(ret);
         }

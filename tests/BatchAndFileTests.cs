@@ -180,6 +180,15 @@ namespace Tests
                     Assert.Contains("DOSYA A", printed);
                     Assert.Contains("DOSYA B", printed);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+
+                    // paid by card with the bank chosen: an installment count above 9 asks again
+                    form.chkBanka.Checked = true;
+                    Func<string, Action<Form>> installments = n => f => ((PaymentAppForm)f).txtTaksit.Text = n;
+                    paper = Ui.PaperLength();
+                    Ui.Answer(() => result = Drop(form, string.Format(SaleXml, "satis", "KART", 0).Replace("CashTotal>20</CashTotal", "CreditCardTotal>12</CreditCardTotal"), "kart"),
+                        installments("12"), installments("3"));
+                    AssertDone(result);
+                    Assert.Contains("TAKSİT: 3", Ui.PaperSince(paper));
                 }
             });
         }
@@ -239,6 +248,14 @@ namespace Tests
                     form.m_rbSingleMode.Checked = true;
                     Ui.Answer(() => form.m_btnStartPairing.PerformClick(), Ui.Cancel);   // voids the ticket left open
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
+
+                    // a line the ECR refuses fails the file, though the rest is paid and closed
+                    Environment.SetEnvironmentVariable("GMP_STUB_RECEIPT_LIMIT", "1000");
+                    try { result = Drop(form, string.Format(SaleXml, "satis", "LIMIT", 0), "limit"); }
+                    finally { Environment.SetEnvironmentVariable("GMP_STUB_RECEIPT_LIMIT", null); }
+                    Assert.EndsWith(".fail", result);
+                    Assert.Contains(form.lblLog1.Items.Cast<ListViewItem>(), i => i.Text.Contains("0x0813"));
+                    File.Delete(result);
                 }
             });
         }

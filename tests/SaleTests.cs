@@ -89,8 +89,11 @@ namespace Tests
                     Assert.Matches("^UNIQUE ID: [0-9A-F]{48}$", form.textBox1.Text);
                     Assert.Equal("00000000", form.m_lblCurrentTransactionHandle.Text);
 
-                    Sell(form);
-                    PayRest(form);
+                    for (int i = 0; i < 257; i++)   // more than one request of 256 holds
+                    {
+                        Sell(form);
+                        PayRest(form);
+                    }
                     string closed = (string)typeof(GMPForm).GetField("uniqeId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
                     form.m_setUniqueIDMenuItem.PerformClick();
                     Assert.Contains(closed, form.m_lstUniqueID.Items.Cast<string>());
@@ -176,6 +179,7 @@ namespace Tests
                     form.m_txtInputData.Text = "8690000000011";
                     form.m_pluReadMenuItem.PerformClick();
                     Assert.Contains("SU 0.5 LT", Ticket(form));
+                    Assert.Matches(@"FIYAT\(949\) +: 1\.50\n.*: 1\.25\nFIYAT\(0\) +: 0\.00\n", Ticket(form));
 
                     form.m_txtInputData.Text = "2X8690000000011";
                     form.m_SalePluToolStripMenuItem.PerformClick();
@@ -331,12 +335,27 @@ namespace Tests
             {
                 using (GMPForm form = Ui.PairedForm())
                 {
-                    form.m_OptionFlagsMenuItem.PerformClick();
-                    Assert.StartsWith("0x0801", form.m_lblErrorCode.Text);
-                    Sell(form);
-                    form.m_OptionFlagsMenuItem.PerformClick();
-                    Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
-                    PayRest(form);
+                    // department 1 at 0 %: a tax-free item asks for the exception code once flags are set
+                    ST_DEPARTMENT[] depts = new ST_DEPARTMENT[12];
+                    int total = 0, count = 0;
+                    Json_GMPSmartDLL.FP3_GetDepartments(GMPForm.CurrentInterface, ref total, ref count, ref depts, 12);
+                    byte tax = depts[0].u8TaxIndex;
+                    depts[0].u8TaxIndex = 0;
+                    Json_GMPSmartDLL.FP3_SetDepartments(GMPForm.CurrentInterface, ref depts, 12, "0000");
+                    depts[0].u8TaxIndex = tax;
+                    try
+                    {
+                        Ui.Answer(() => form.m_btnStartPairing.PerformClick(), Ui.Cancel);
+                        form.m_OptionFlagsMenuItem.PerformClick();
+                        Assert.StartsWith("0x0801", form.m_lblErrorCode.Text);
+                        Sell(form);
+                        form.m_OptionFlagsMenuItem.PerformClick();
+                        Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
+                        form.m_chcTaxFreeActive.Checked = true;
+                        Assert.StartsWith("Exception Code", Ui.Answer(() => Sell(form), "").Single());   // an empty code is sent as 0
+                        PayRest(form);
+                    }
+                    finally { Json_GMPSmartDLL.FP3_SetDepartments(GMPForm.CurrentInterface, ref depts, 12, "0000"); }
                     form.m_rbBatchMode.Checked = true;
                     form.m_OptionFlagsMenuItem.PerformClick();
                     Assert.StartsWith("prepare_OptionFlags", form.m_listBatchCommand.Items[0].ToString());
@@ -438,6 +457,21 @@ namespace Tests
                     long paper = Ui.PaperLength();
                     PayRest(form);
                     Assert.Contains("ALI VELI", Ui.PaperSince(paper));
+
+                    // batch mode queues the document with its customer
+                    form.m_rbBatchMode.Checked = true;
+                    form.m_openHandleMenuItem.PerformClick();
+                    form.m_txtInputData.Text = "3000";
+                    Assert.Null(send());
+                    form.m_btnPaymentCash.PerformClick();
+                    form.m_printBeforeMfMenuItem.PerformClick();
+                    form.m_printMfMenuItem.PerformClick();
+                    form.m_closeHandleMenuItem.PerformClick();
+                    paper = Ui.PaperLength();
+                    form.tabControl1.SelectedTab = form.tabPage6;
+                    form.m_btnSendOnCable.PerformClick();
+                    Assert.StartsWith("0x0000", form.m_lblErrorCode.Text);
+                    Assert.Contains("MÜŞTERİ: ALI VELI", Ui.PaperSince(paper));
                 }
             });
         }

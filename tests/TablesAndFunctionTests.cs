@@ -363,11 +363,26 @@ namespace Tests
                 Assert.Equal("BITMAP", form.m_btnGetBitmapFiles.Text.TrimEnd('\0'));
                 Assert.Contains("LOGO.BMP 94", form.m_ListBitmapFiles.Items.Cast<string>());
 
-                List<string> seen = Ui.Answer(() => form.m_btnDownloadBitmapFiles.PerformClick(), (Action<Form>)(f =>
+                Func<string, Action<Form>> open = name => f =>
                 {
-                    Ui.All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = file;
+                    Ui.All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = name;
                     Ui.All(f).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                };
+                // a name that does not exist: the dialog says so and stays open until cancelled
+                string warning = null;
+                Ui.Answer(() => form.m_btnDownloadBitmapFiles.PerformClick(), (Action<Form>)(f =>
+                {
+                    using (Timer answer = new Timer { Interval = 50, Enabled = true })
+                    {
+                        answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(m => m.Modal && m != f).ToList()
+                            .ForEach(m => { warning = m.Text; m.DialogResult = DialogResult.OK; });
+                        open(file + ".YOK")(f);
+                    }
+                    if (warning != null)
+                        f.DialogResult = DialogResult.Cancel;
                 }));
+                Assert.NotNull(warning);
+                List<string> seen = Ui.Answer(() => form.m_btnDownloadBitmapFiles.PerformClick(), open(file));
                 Assert.StartsWith("Bitmap Dosyası Seçiniz..", seen.Single());
                 Ok(form);
                 Assert.Equal("Download Status 100", form.Text);

@@ -75,10 +75,12 @@ namespace Tests
                 if (dialog == null)
                     return;
                 answered.Add(dialog);
+                dialog.VisibleChanged += (s2, e2) => answered.Remove(dialog);   // shown again: answered again
                 FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 seen.Add(message != null ? (string)message.GetValue(dialog)
                     : String.Join(" ", new[] { dialog.Text }.Concat(All(dialog).OfType<Label>().Select(l => l.Text))));
                 object answer = queue.Count > 0 ? queue.Dequeue() : Cancel;
+                DialogResult before = dialog.DialogResult;   // an answer may close the dialog itself
                 if (answer is string && message == null)
                     All(dialog).OfType<TextBox>().First().Text = (string)answer;
                 if (answer is Action<Form>)
@@ -86,7 +88,7 @@ namespace Tests
                 Button button = All(dialog).OfType<Button>().FirstOrDefault(b => b.Name == (answer == Cancel ? "btnCancel" : "btnOK"));
                 if (button != null)
                     button.PerformClick();
-                else
+                else if (dialog.DialogResult == before)
                     dialog.DialogResult = answer == Cancel ? DialogResult.Cancel : DialogResult.OK;
             };
             timer.Start();

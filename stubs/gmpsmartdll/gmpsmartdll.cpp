@@ -184,15 +184,6 @@ static const PayType* payType(int code)
     for (const PayType& p : payTypes) if (p.code == code) return &p;
     return nullptr;
 }
-static int64_t countPrefix(string& code)   // "3X8690000000011": 3, and the barcode after the X
-{
-    size_t x = code.find_first_of("Xx");
-    if (x == string::npos || x == 0 || strspn(code.c_str(), "0123456789") != x) return 0;
-    int64_t n = atoll(code.substr(0, x).c_str());
-    code = code.substr(x + 1);
-    return n;
-}
-
 // ---------------------------------------------------------------- transactions
 
 struct Item { int type, sub, dept, rate; int64_t price, count, prec, total, dec, inc; uint32_t flag; string name, barcode; vector<string> info; };
@@ -218,7 +209,7 @@ static uint64_t nextHandle = 1;
 static uint32_t zNo = 1, fCounter = 0, uidCounter = 0, cardCounter = 0, stanCounter = 0, reportsToday = 0;
 static int64_t cumAmount = 0, cumTax = 0;
 static std::map<int, std::pair<int, int64_t>> bankBatch;    // BKM id -> count, amount since the last end of day
-static std::map<string, Bytes> files;                       // the bitmap directory
+static std::map<string, Bytes> files;                       // by path from the root, e.g. "BITMAP/LOGO.BMP"
 struct Eku { uint32_t z, f; int type; int64_t amount; time_t when; string text; };
 static vector<Eku> eku;                                     // receipts printed with MF, all days
 struct ZRec { uint32_t z; time_t when; int64_t daily, tax; string text; };
@@ -389,8 +380,6 @@ static uint32_t opItemSale(Trx& t, const json& a)
         if (i.name.empty()) i.name = depts[i.dept].name;
         i.rate = taxRates[depts[i.dept].tax];
     } else if (i.type == 2) {
-        int64_t n = countPrefix(i.barcode);
-        if (n && !i.count) { i.count = n; i.prec = 0; }
         const Plu* p = nullptr;
         for (const Plu& q : plus) if (q.barcode == i.barcode) p = &q;
         int pi = (int)N(s, "pluPriceIndex");
@@ -636,8 +625,8 @@ static uint32_t opLoyaltyDiscount(Trx& t, const json& a)
 
 static const std::map<string, Op> ops = {   // the commands a batch can carry
     {"TicketHeader", opHeader}, {"OptionFlags", opOptionFlags}, {"ItemSale", opItemSale}, {"Adjust", opAdjust},
-    {"Payment", opPayment}, {"JumpToECR", opJumpToECR}, {"KasaAvans", opKasaAvans}, {"SetTaxFree", opSetTaxFree},
-    {"SetInvoice", opSetInvoice}, {"PrintBeforeMF", opBeforeMF}, {"PrintMF", opMF}, {"Close", opClose}, {"VoidAll", opVoidAll}};
+    {"Payment", opPayment}, {"JumpToECR", opJumpToECR}, {"KasaAvans", opKasaAvans}, {"CariHesap", opCariHesap},
+    {"SetTaxFree", opSetTaxFree}, {"SetInvoice", opSetInvoice}, {"PrintBeforeMF", opBeforeMF}, {"PrintMF", opMF}, {"Close", opClose}, {"VoidAll", opVoidAll}};
 
 // ---------------------------------------------------------------- export plumbing
 
@@ -864,6 +853,12 @@ EXPORT int32_t prepare_KasaAvans(uint8_t* buf, int32_t len, int32_t amount, cons
 {
     return encode(buf, len, "KasaAvans", {{"amount", amount}, {"name", str(name)}, {"tckNo", str(tckNo)}, {"vkNo", str(vkNo)}});
 }
+EXPORT int32_t prepare_CariHesap(uint8_t* buf, int32_t len, int32_t amount, const char* name, const char* tckNo, const char* vkNo,
+                                  const char* documentNo, const char* documentDate)
+{
+    return encode(buf, len, "CariHesap", {{"amount", amount}, {"name", str(name)}, {"tckNo", str(tckNo)}, {"vkNo", str(vkNo)},
+                                         {"documentNo", str(documentNo)}, {"documentDate", str(documentDate)}});
+}
 EXPORT int32_t prepare_SetTaxFree(uint8_t* buf, int32_t len, int32_t flag, const char* name, const char* surname,
                                   const char* idNo, const char* city, const char* country)
 {
@@ -1007,7 +1002,6 @@ JSON_EXPORT(FP3_FunctionChangeTicketHeader)   // stored as a new header after th
 JSON_EXPORT(FP3_GetPLU)
 {
     string code = S(in, "barcode");
-    countPrefix(code);
     for (const Plu& p : plus) {
         if (p.barcode != code) continue;
         json groups = json::array();
@@ -1366,14 +1360,13 @@ static void initFiles()   // it starts with an 8x8 monochrome logo
     b.resize(62, 0);
     b[58] = b[59] = b[60] = 0xFF;   // palette: black, white
     for (int row = 0; row < 8; row++) b.insert(b.end(), {(uint8_t)(row % 2 ? 0xAA : 0x55), 0, 0, 0});
-    files["LOGO.BMP"] = b;
+    files["BITMAP/LOGO.BMP"] = b;
 }
 
-static string baseName(const uint8_t* path)   // a path is taken by its name after the last '/'
+static string rootPath(const uint8_t* path)   // a path is taken from the root, a leading '/' dropped
 {
     string s = path ? string((const char*)path, strnlen((const char*)path, 512)) : "";
-    size_t k = s.find_last_of("/\\");
-    return k == string::npos ? s : s.substr(k + 1);
+    return !s.empty() && s[0] == '/' ? s.substr(1) : s;
 }
 
 EXPORT uint32_t FP3_GetTlvData(uint32_t hInt, int32_t tag, uint8_t* data, int16_t maxLen, int16_t* dataLen)
@@ -1400,7 +1393,7 @@ EXPORT uint32_t FP3_FileSystem_FileRemove(uint32_t hInt, const uint8_t* fileName
     LOCK;
     if (hInt != 1) return E_HANDLE;
     initFiles();
-    string n = baseName(fileName);
+    string n = rootPath(fileName);
     if (n.empty()) return E_PARAM;
     files.erase(n);   // absent is fine
     return OK;
@@ -1411,8 +1404,8 @@ EXPORT uint32_t FP3_FileSystem_FileWrite(uint32_t hInt, const uint8_t* fileName,
     LOCK;
     if (hInt != 1) return E_HANDLE;
     initFiles();
-    string n = baseName(fileName);
-    if (n.empty() || n.size() > 64 || offset < 0 || len < 0 || (len && !data) || offset + len > (4 << 20)) return E_PARAM;
+    string n = rootPath(fileName);
+    if (n.empty() || n.size() - (n.find_last_of('/') + 1) > 64 || offset < 0 || len < 0 || (len && !data) || offset + len > (4 << 20)) return E_PARAM;
     Bytes& f = files[n];
     if (f.size() < (size_t)(offset + len)) f.resize(offset + len, 0);
     if (len) memcpy(f.data() + offset, data, len);
@@ -1427,7 +1420,8 @@ JSON_EXPORT(FP3_FileSystem_DirListFiles)
     initFiles();
     json r = json::array();
     for (auto& f : files)
-        if ((int64_t)r.size() < N(in, "maxCount", 64)) r.push_back({{"fileName", f.first}, {"fileSize", f.second.size()}});
+        if (f.first.rfind(dir + "/", 0) == 0 && (int64_t)r.size() < N(in, "maxCount", 64))
+            r.push_back({{"fileName", f.first.substr(dir.size() + 1)}, {"fileSize", f.second.size()}});
     out = {{"stFiles", r}, {"numberOfFiles", r.size()}};
     return OK;
 }
