@@ -37,6 +37,8 @@ namespace GmpSampleSim
 
 			stopwatch.Stop();
 
+			client.Close();
+
 			// The sign buffer is fixed at 256 bytes. Array.Copy throws if the service returns
 			// fewer bytes, and copies only the first 256 if it returns more. FP3_Start later
 			// passes this buffer along with its length.
@@ -323,10 +325,10 @@ namespace GmpSampleSim
 
 			//----------
 			PassForm passForm = new PassForm();
-			passForm.ShowDialog();
+			dr = passForm.ShowDialog();
+			if(dr!=DialogResult.OK)	return;
 
-            // The header change gets ten times TIMEOUT. The password comes from PassForm, and its
-            // dialog result is not checked.
+            // The header change gets ten times TIMEOUT. The password comes from PassForm.
             ret1 = Json_GMPSmartDLL.FP3_FunctionChangeTicketHeader(CurrentInterface, passForm.m_PASS, ref headerTotal, ref headerIndex, ref ticketHeader, TIMEOUT*10);
 						
 			HandleErrorCode(ret1);
@@ -380,9 +382,8 @@ namespace GmpSampleSim
 
         /// <summary>
         /// Rebuilds the JumpToECR option mask from the label on every checkbox toggle. Checking ORs
-        /// the bit in; unchecking subtracts its value. The subtraction assumes the bit is currently
-        /// set, so label and checkboxes must stay in step. Example: single payment (2) plus
-        /// void-item block (16) gives 18, and unchecking single payment leaves 16.
+        /// the bit in; unchecking clears it. Example: single payment (2) plus void-item block (16)
+        /// gives 18, and unchecking single payment leaves 16.
         /// </summary>
         void m_chcJumpToEcrOptions_CheckedChanged(object sender, System.EventArgs e)
         {
@@ -398,7 +399,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_RETURN_AFTER_SINGLE_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 2;
+                        matrahsizTypeSum = matrahsizTypeSum & ~2;
                     }
                     else
                     {
@@ -408,7 +409,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_RETURN_AFTER_COMPLETE_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 4;
+                        matrahsizTypeSum = matrahsizTypeSum & ~4;
                     }
                     else
                     {
@@ -418,7 +419,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_ITEM":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 8;
+                        matrahsizTypeSum = matrahsizTypeSum & ~8;
                     }
                     else
                     {
@@ -428,7 +429,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_VOID_ITEM":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 16;
+                        matrahsizTypeSum = matrahsizTypeSum & ~16;
                     }
                     else
                     {
@@ -438,7 +439,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_VOID_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 32;
+                        matrahsizTypeSum = matrahsizTypeSum & ~32;
                     }
                     else
                     {
@@ -448,7 +449,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_CONTINUE_IN_OFFLINE_MODE":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 64;
+                        matrahsizTypeSum = matrahsizTypeSum & ~64;
                     }
                     else
                     {
@@ -458,7 +459,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_SEND_TRANSACTION_RESULT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 128;
+                        matrahsizTypeSum = matrahsizTypeSum & ~128;
                     }
                     else
                     {
@@ -468,7 +469,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_CASH_TL":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 131072;
+                        matrahsizTypeSum = matrahsizTypeSum & ~131072;
                     }
                     else
                     {
@@ -478,7 +479,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_CASH_EXCHANGE":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 262144;
+                        matrahsizTypeSum = matrahsizTypeSum & ~262144;
                     }
                     else
                     {
@@ -488,7 +489,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_BANKCARD":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 524288;
+                        matrahsizTypeSum = matrahsizTypeSum & ~524288;
                     }
                     else
                     {
@@ -498,7 +499,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_YEMEKCEKI":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 1048576;
+                        matrahsizTypeSum = matrahsizTypeSum & ~1048576;
                     }
                     else
                     {
@@ -508,7 +509,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_MOBILE":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 2097152;
+                        matrahsizTypeSum = matrahsizTypeSum & ~2097152;
                     }
                     else
                     {
@@ -518,7 +519,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_HEDIYECEKI":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 4194304;
+                        matrahsizTypeSum = matrahsizTypeSum & ~4194304;
                     }
                     else
                     {
@@ -528,7 +529,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_IKRAM":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 8388608;
+                        matrahsizTypeSum = matrahsizTypeSum & ~8388608;
                     }
                     else
                     {
@@ -538,7 +539,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_ODEMESIZ":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 16777216;
+                        matrahsizTypeSum = matrahsizTypeSum & ~16777216;
                     }
                     else
                     {
@@ -548,7 +549,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_KAPORA":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 33554432;
+                        matrahsizTypeSum = matrahsizTypeSum & ~33554432;
                     }
                     else
                     {
@@ -558,7 +559,7 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_PUAN":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 67108864;
+                        matrahsizTypeSum = matrahsizTypeSum & ~67108864;
                     }
                     else
                     {
@@ -566,13 +567,12 @@ namespace GmpSampleSim
                     }
                     break;
                 // 134086656 is the sum of bits 17 through 26, so this box sets or clears every
-                // "don't allow new payment" bit together. Because unchecking subtracts the whole
-                // group, it must not be mixed with the individual payment boxes unless all of them
-                // are set.
+                // "don't allow new payment" bit together, also those of the individual payment
+                // boxes.
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum - 134086656;
+                        matrahsizTypeSum = matrahsizTypeSum & ~134086656;
                     }
                     else
                     {
@@ -601,9 +601,9 @@ namespace GmpSampleSim
                 string temp = "";
                 temp  += "PLEASE USE ECRPOS FOR PAYMENT\r\nWAITING RESPONSE...";
                 
-                // The option mask is taken from the label the checkboxes keep. This call waits
-                // 10000, far less than the single-payment path.
-                uint ret1 = Json_GMPSmartDLL.FP3_JumpToECR(CurrentInterface, GetTransactionHandle(CurrentInterface), Convert.ToUInt64(this.m_lblOptionSum.Text), ref stTicket, 10000);
+                // The option mask is taken from the label the checkboxes keep. As in the
+                // single-payment path, the wait is 100000 because control stays with the register.
+                uint ret1 = Json_GMPSmartDLL.FP3_JumpToECR(CurrentInterface, GetTransactionHandle(CurrentInterface), Convert.ToUInt64(this.m_lblOptionSum.Text), ref stTicket, 100000);
 
                 if ( ret1 != gmp3Ret.GMP3_OK)
                     HandleErrorCode(ret1);
@@ -676,8 +676,7 @@ namespace GmpSampleSim
 
             if (m_txtInputData.Text.Length > 0)
             {
-                amount = (uint)getAmount(m_txtInputData.Text);
-                m_txtInputData.Text = "";
+                amount = (uint)getAmount(m_txtInputData.Text.Substring(m_txtInputData.Text.IndexOf('X') + 1));
             }
             else
             {
@@ -686,8 +685,7 @@ namespace GmpSampleSim
             }
             byte unitType = 0;
 
-            // The input box was emptied above, so this Contains check never matches and count
-            // stays 1.
+            // Input of the form "<count>X<amount>" sets the count; otherwise it stays 1.
             uint count = 1;
             if (m_txtInputData.Text.Contains("X"))
             {
@@ -699,6 +697,7 @@ namespace GmpSampleSim
 
             byte countPrecition = 0;
             int isDot = m_txtInputData.Text.IndexOf('.');
+            m_txtInputData.Text = "";
             
             ST_ITEM stItem = new ST_ITEM();
             stItem.type = (byte)ETypeOfItem.ITEMTYPE_MATRAHSIZ;

@@ -97,6 +97,7 @@ namespace GmpSampleSim
                     if (result != GMPSmartDLL.GMP_OK)
                     {
                         HandleErrorCode(result);
+                        return;
                     }
                     else if (PaymentAppCountRes == 0)
                     {
@@ -115,7 +116,7 @@ namespace GmpSampleSim
                             return;
                         }
 
-                        if (paymentAppForm.pstPaymentApplicationInfoSelected.u16BKMId.Equals(null))
+                        if (paymentAppForm.pstPaymentApplicationInfoSelected.u16BKMId == 0)
                         {
                             MessageBox.Show("UYGULAMA ID = 0");
                             return;
@@ -135,10 +136,12 @@ namespace GmpSampleSim
                             if (result != GMPSmartDLL.GMP_OK)
                             {
                                 HandleErrorCode(result);
+                                return;
                             }
                             else if (BankCountRes == 0)
                             {
                                 MessageBox.Show("ÖKC Üzerinde Servis Listesi Bulunamadı", "HATA", MessageBoxButtons.OK);
+                                return;
                             }
                             else
                             {
@@ -147,7 +150,7 @@ namespace GmpSampleSim
                                 if (dialogResult != DialogResult.OK)
                                     return;
 
-                                if (paymentAppForm.m_stLoyaltyServiceInfo == null)
+                                if (paymentAppForm.pstLoyaltyServiceInfoSelected == null)
                                 {
                                     MessageBox.Show("Lütfen Servis Seçiniz");
                                     return;
@@ -183,7 +186,7 @@ namespace GmpSampleSim
 
                             stPaymentRequest.payAmountCurrencyCode = currencyCode;
                             stPaymentRequest.payAmount = PaymentAmount;
-                            stPaymentRequest.bankBkmId = paymentAppForm.pstLoyaltyServiceInfoSelected.u16AppId;
+                            stPaymentRequest.bankBkmId = paymentAppForm.pstPaymentApplicationInfoSelected.u16AppId;
                         }
                         else if (paymentAppForm.pstPaymentApplicationInfoSelected.AppType == 10)
                         {
@@ -202,7 +205,7 @@ namespace GmpSampleSim
 
                             stPaymentRequest.payAmountCurrencyCode = currencyCode;
                             stPaymentRequest.payAmount = PaymentAmount;
-                            stPaymentRequest.bankBkmId = paymentAppForm.pstLoyaltyServiceInfoSelected.u16AppId;
+                            stPaymentRequest.bankBkmId = paymentAppForm.pstPaymentApplicationInfoSelected.u16AppId;
                             
                         }
 
@@ -306,9 +309,9 @@ namespace GmpSampleSim
                     {
                         form = new GetInputForm("LOYALTY AMOUNT TO REFUND", "0", 2);
                         dialogResult = form.ShowDialog();
-                        stPaymentRequest.payAmountBonus = Convert.ToUInt32(form.textBox1.Text);
                         if (dialogResult != DialogResult.OK)
                             return;
+                        stPaymentRequest.payAmountBonus = Convert.ToUInt32(form.textBox1.Text);
                     }
 
                     // Subtype 5 needs both an instalment count and a loyalty amount. The count
@@ -331,9 +334,9 @@ namespace GmpSampleSim
 
                         form = new GetInputForm("LOYALTY AMOUNT TO REFUND", "0", 2);
                         dialogResult = form.ShowDialog();
-                        stPaymentRequest.payAmountBonus = Convert.ToUInt32(form.textBox1.Text);
                         if (dialogResult != DialogResult.OK)
                             return;
+                        stPaymentRequest.payAmountBonus = Convert.ToUInt32(form.textBox1.Text);
                     }
 
 
@@ -370,9 +373,9 @@ namespace GmpSampleSim
                             {
                                 form = new GetInputForm("LOYALTY AMOUNT TO REFUND", "0", 2);
                                 dialogResult = form.ShowDialog();
-                                stPaymentRequest.payAmountBonus = Convert.ToUInt32(form.textBox1.Text);
                                 if (dialogResult != DialogResult.OK)
                                     return;
+                                stPaymentRequest.payAmountBonus = Convert.ToUInt32(form.textBox1.Text);
                             }
                         }
 
@@ -384,9 +387,9 @@ namespace GmpSampleSim
                             {
                                 form = new GetInputForm("CURRENCY CODE", "0", 2);
                                 dialogResult = form.ShowDialog();
-                                stPaymentRequest.payAmountCurrencyCode = Convert.ToByte(form.textBox1.Text);
                                 if (dialogResult != DialogResult.OK)
                                     return;
+                                stPaymentRequest.payAmountCurrencyCode = Convert.ToByte(form.textBox1.Text);
                             }
                         }
 
@@ -470,9 +473,9 @@ namespace GmpSampleSim
                         {
                             form = new GetInputForm("ORG LOYALTY AMOUNT", "0", 2);
                             dialogResult = form.ShowDialog();
-                            stPaymentRequest.OrgTransData.LoyaltyAmount = Convert.ToUInt32(form.textBox1.Text);
                             if (dialogResult != DialogResult.OK)
                                 return;
+                            stPaymentRequest.OrgTransData.LoyaltyAmount = Convert.ToUInt32(form.textBox1.Text);
                         }
 
                         if (bankRefundParameters._OriginalTransactionDate)
@@ -482,10 +485,10 @@ namespace GmpSampleSim
                             // bytes.
                             form = new GetInputForm("ORGINAL DATE YYMMDDHHMM", "1510221350", 2);
                             dialogResult = form.ShowDialog();
-                            stPaymentRequest.OrgTransData.TransactionDate = new byte[5];
-                            ConvertStringToHexArray(form.textBox1.Text, ref stPaymentRequest.OrgTransData.TransactionDate, 5);
                             if (dialogResult != DialogResult.OK)
                                 return;
+                            stPaymentRequest.OrgTransData.TransactionDate = new byte[5];
+                            ConvertStringToHexArray(form.textBox1.Text, ref stPaymentRequest.OrgTransData.TransactionDate, 5);
                         }
                     }
 
@@ -540,6 +543,12 @@ namespace GmpSampleSim
                     if (dialogResult != DialogResult.OK)
                         return;
 
+                    if (paymentAppForm.pstPaymentApplicationInfoSelected == null)
+                    {
+                        MessageBox.Show("Select BANK first...");
+                        return;
+                    }
+
                     if (paymentAppForm.pstPaymentApplicationInfoSelected.u16BKMId.Equals(null))
                         stPaymentRequest.bankBkmId = 0;
                     else
@@ -553,15 +562,15 @@ namespace GmpSampleSim
 
                     form = new GetInputForm("BATCH NO", "0", 2);
                     dialogResult = form.ShowDialog();
-                    stPaymentRequest.batchNo = Convert.ToUInt32(form.textBox1.Text);
                     if (dialogResult != DialogResult.OK)
                         return;
+                    stPaymentRequest.batchNo = Convert.ToUInt32(form.textBox1.Text);
 
                     form = new GetInputForm("STAN NO", "0", 2);
                     dialogResult = form.ShowDialog();
-                    stPaymentRequest.stanNo = Convert.ToUInt32(form.textBox1.Text);
                     if (dialogResult != DialogResult.OK)
                         return;
+                    stPaymentRequest.stanNo = Convert.ToUInt32(form.textBox1.Text);
 
                     stPaymentRequest.rawData = Encoding.Default.GetBytes("RawData from external application for the payment application");
                     stPaymentRequest.rawDataLen = (UInt16)stPaymentRequest.rawData.Length;
@@ -584,9 +593,9 @@ namespace GmpSampleSim
                         // 0 as the default.
                         form = new GetInputForm("BKM ID", "0", 2);
                         dialogResult = form.ShowDialog();
-                        u16BKMId = Convert.ToUInt16(form.textBox1.Text);
                         if (dialogResult != DialogResult.OK)
                             return;
+                        u16BKMId = Convert.ToUInt16(form.textBox1.Text);
 
                         result = Json_GMPSmartDLL.FP3_FunctionBankingBatch((uint)CurrentInterface, u16BKMId, ref numberOfDifferentBank, ref stBankingBatchResult, 120000);
                     }
@@ -692,13 +701,12 @@ namespace GmpSampleSim
         }
 
         /// <summary>
-        /// Both pickers are enabled on every change, whether the box is being ticked or cleared.
-        /// They are read only while checkBox1 is checked.
+        /// The pickers are enabled while checkBox1 is ticked, the only time they are read.
         /// </summary>
         private void checkBox1_CheckedChanged(object sender, EventArgs e)
         {
-            m_Date_Start.Enabled = true;
-            m_Date_Finish.Enabled = true;
+            m_Date_Start.Enabled = checkBox1.Checked;
+            m_Date_Finish.Enabled = checkBox1.Checked;
         }
 
         private void TransactionInfo(string str)

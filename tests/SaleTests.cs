@@ -293,6 +293,11 @@ namespace Tests
                     Assert.Equal((16 + 134086656).ToString(), form.m_lblOptionSum.Text);
                     box("DONT_ALLOW_NEW_PAYMENT").Checked = false;
                     Assert.Equal("16", form.m_lblOptionSum.Text);
+                    box("DONT_ALLOW_NEW_PAYMENT_CASH_TL").Checked = true;
+                    box("DONT_ALLOW_NEW_PAYMENT").Checked = true;
+                    box("DONT_ALLOW_NEW_PAYMENT").Checked = false;
+                    box("DONT_ALLOW_NEW_PAYMENT_CASH_TL").Checked = false;
+                    Assert.Equal("16", form.m_lblOptionSum.Text);
                 }
             });
         }
