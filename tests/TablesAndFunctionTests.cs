@@ -302,15 +302,7 @@ namespace Tests
                 Assert.Contains("8/0\n", paper);
                 Assert.Contains("TL 7,00", paper);
 
-                // application types 8 and 10; type 9 without services; OK with no row chosen
-                paper = Printed(() => Function(form, form.m_rbFunction36, Ui.Row(2), "PRV8"));
-                Ok(form);
-                Assert.Contains("MOBIL ODEME", paper);
-                Assert.Contains("8/0\n", paper);
-                paper = Printed(() => Function(form, form.m_rbFunction36, Ui.Row(3), "PRV10", Ui.Row(1)));
-                Ok(form);
-                Assert.Contains("DIJITAL CUZDAN", paper);
-                Assert.Contains("4/0\n", paper);
+                // an application without services; OK with no row chosen
                 Assert.Equal("", Printed(() => Function(form, form.m_rbFunction36, Ui.Row(1))));
                 Assert.StartsWith("0x0803", form.m_lblErrorCode.Text);
                 Assert.Equal("Lütfen Servis Seçiniz", Function(form, form.m_rbFunction36, Ui.Row(0), Keep).Last());

@@ -156,7 +156,7 @@ static const vector<std::pair<int, const char*>> pluGroups = {{1, "ICECEKLER"}, 
 static const vector<Currency> currencies = {{949, "TL", 100}, {840, "USD", 3250}, {978, "EUR", 3500}, {826, "GBP", 4100}};
 static const vector<std::pair<int, const char*>> cashiers = {{1, "KASIYER 1"}, {2, "KASIYER 2"}, {3, "YONETICI"}};
 static const vector<App> apps = {{10, 1, 1, "ORNEK BANKASI"}, {20, 2, 1, "DENEME BANKASI"}, {90, 9, 9, "SADAKAT PUAN"},
-                                 {91, 11, 9, "HEDIYE PUAN"}, {80, 8, 8, "MOBIL ODEME"}, {100, 10, 10, "DIJITAL CUZDAN"}};
+                                 {91, 11, 9, "HEDIYE PUAN"}};
 static const vector<Service> services = {{9, 1, "PUAN SORGULAMA"}, {9, 2, "KAMPANYA"}, {9, 3, "PUAN INDIRIMI"}};
 static const PayType payTypes[] = {
     {1, "NAKİT", -1}, {2, "HEDİYE ÇEKİ", 1}, {3, "YEMEK ÇEKİ", -1}, {4, "KREDİ KARTI", -1}, {5, "MOBİL ÖDEME", 0},
@@ -177,7 +177,7 @@ static const Currency* currency(int code)
 static const App* app(int id, bool bank)   // a bank by BKM id, or a VAS application by BKM or app id
 {
     for (const App& a : apps)
-        if (bank ? (a.type == 1 && a.bkm == id) : (a.type != 1 && (a.bkm == id || a.app == id))) return &a;
+        if (bank ? (a.type != 9 && a.bkm == id) : (a.type != 1 && (a.bkm == id || a.app == id))) return &a;
     return nullptr;
 }
 static const PayType* payType(int code)
@@ -1282,10 +1282,10 @@ JSON_EXPORT(FP3_GetPaymentApplicationInfo)
     return OK;
 }
 
-JSON_EXPORT(FP3_GetVasApplicationInfo)   // total: all applications on the ECR; received: the VAS ones (types 8-10)
+JSON_EXPORT(FP3_GetVasApplicationInfo)   // total: all applications on the ECR; received: those of the type
 {
     json r = json::array();
-    for (const App& a : apps) if (a.type != 1) r.push_back(appJson(a));
+    for (const App& a : apps) if (a.type == N(in, "appType")) r.push_back(appJson(a));
     out = {{"numberOfTotal", apps.size()}, {"numberOfReceived", r.size()}, {"stPaymentApplicationInfo", r}};
     return OK;
 }
@@ -1334,7 +1334,7 @@ JSON_EXPORT(FP3_FunctionBankingBatch)   // end of day for one bank, or for all (
     json r = json::array();
     string o = rule('-') + center("BANKA GÜN SONU");
     for (const App& a : apps) {
-        if (a.type != 1 || (id && a.bkm != id)) continue;
+        if (a.type == 9 || (id && a.bkm != id)) continue;
         auto& b = bankBatch[a.bkm];
         o += pad(a.name, to_string(b.first) + " İŞLEM " + mon(b.second));
         b = {0, 0};
