@@ -791,7 +791,7 @@ namespace GmpSampleSim
                 {
                     HandleErrorCode(HataKodu);
                     string outError = "";
-                    outError = m_lblErrorCode.Text;
+                    outError = generalErrorMessage == "" ? m_lblErrorCode.Text : generalErrorMessage;
 
                     // The voiding sequence is run only when a card payment was part of the
                     // receipt.

@@ -254,7 +254,7 @@ namespace Tests
                     try { result = Drop(form, string.Format(SaleXml, "satis", "LIMIT", 0), "limit"); }
                     finally { Environment.SetEnvironmentVariable("GMP_STUB_RECEIPT_LIMIT", null); }
                     Assert.EndsWith(".fail", result);
-                    Assert.Contains(form.lblLog1.Items.Cast<ListViewItem>(), i => i.Text.Contains("0x0813"));
+                    Assert.StartsWith("0x0813", File.ReadAllText(result));
                     File.Delete(result);
                 }
             });
