@@ -18,7 +18,7 @@ namespace GmpSampleSim
             ST_CASHIER[] stCashier = new ST_CASHIER[10];
             int numberOfCashier = 0;
 
-            uint result = Json_GMPSmartDLL.FP3_GetCashierTable(GMPForm.CurrentInterface, ref stCashier, ref numberOfCashier, 10000);
+            uint result = Json_GMPSmartDLL.FP3_GetCashierTable(GMPForm.CurrentInterface, ref stCashier, ref numberOfCashier, GMPForm.TIMEOUT);
             if (result != 0)
             {
                 lblError.Text = ErrorClass.DisplayErrorMessage(result);

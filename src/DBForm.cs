@@ -18,7 +18,7 @@ namespace GmpSampleSim
             ST_JOURNAL_RECORD[] stRecords = new ST_JOURNAL_RECORD[100];
             int numberOfRecords = 0;
 
-            uint result = Json_GMPSmartDLL.FP3_GetJournal(GMPForm.CurrentInterface, ref stRecords, ref numberOfRecords, 10000);
+            uint result = Json_GMPSmartDLL.FP3_GetJournal(GMPForm.CurrentInterface, ref stRecords, ref numberOfRecords, GMPForm.TIMEOUT);
             if (result != 0)
             {
                 lblError.Text = ErrorClass.DisplayErrorMessage(result);

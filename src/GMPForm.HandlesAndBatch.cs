@@ -568,7 +568,7 @@ namespace GmpSampleSim
             ST_INVIOCE_INFO stInvoice = new ST_INVIOCE_INFO();
             stInvoice.source = (byte)Math.Max(0, m_cmbInvoiceType.SelectedIndex);
             stInvoice.amount = (ulong)getAmount(m_txtInvoiceAmount.Text);
-            stInvoice.currency = 949;
+            stInvoice.currency = (ushort)ECurrency.CURRENCY_TL;
             stInvoice.no = new byte[25];
             ConvertAscToBcdArray(m_txtInvoiceNo.Text, ref stInvoice.no, stInvoice.no.Length);
             stInvoice.tck_no = new byte[12];
@@ -635,7 +635,7 @@ namespace GmpSampleSim
             ST_PAYMENT_REQUEST[] paymentRequest = { new ST_PAYMENT_REQUEST() };
             paymentRequest[0].typeOfPayment = Convert.ToUInt32(type.Tag);
             paymentRequest[0].payAmount = (uint)getAmount(m_txtInputData.Text);
-            paymentRequest[0].payAmountCurrencyCode = 949;
+            paymentRequest[0].payAmountCurrencyCode = (ushort)ECurrency.CURRENCY_TL;
             m_txtInputData.Text = "";
             GetPaymentTest(paymentRequest, 1);
         }

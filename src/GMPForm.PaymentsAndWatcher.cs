@@ -47,7 +47,7 @@ namespace GmpSampleSim
                                                  ref TransactionStateFlags,
                                                  71,
                                                  0,
-                                                 10000);
+                                                 TIMEOUT);
 
             if (result != 0)
             {
@@ -58,7 +58,7 @@ namespace GmpSampleSim
             result = Json_GMPSmartDLL.FP3_GetTicket(CurrentInterface,
                                                     this.GetTransactionHandle(CurrentInterface),
                                                     ref stTicket,
-                                                    10000);
+                                                    TIMEOUT);
 
             if (result != 0)
             {
@@ -164,7 +164,7 @@ namespace GmpSampleSim
                                                      this.GetTransactionHandle(CurrentInterface),
                                                      ref loyaltyCustomerQueryRequest,
                                                      out stTicket,
-                                                     10000);
+                                                     TIMEOUT);
 
             if (result != 0)
             {
@@ -182,7 +182,7 @@ namespace GmpSampleSim
                 result = Json_GMPSmartDLL.FP3_LoyaltyDiscount(CurrentInterface,
                                      this.GetTransactionHandle(CurrentInterface),
                                      1, 100, 10, "100877", "INDIRIM",
-                                     0xFFFF, out j, out stTicket, 10000);
+                                     0xFFFF, out j, out stTicket, TIMEOUT);
 
                 if (result != 0)
                 {
@@ -210,7 +210,7 @@ namespace GmpSampleSim
                                                  ref TransactionStateFlags,
                                                  71,
                                                  0,
-                                                 10000);
+                                                 TIMEOUT);
 
             if (result != 0)
             {
@@ -221,7 +221,7 @@ namespace GmpSampleSim
             result = Json_GMPSmartDLL.FP3_GetTicket(CurrentInterface,
                                                     this.GetTransactionHandle(CurrentInterface),
                                                     ref stTicket,
-                                                    10000);
+                                                    TIMEOUT);
             if (result != 0)
             {
                 HandleErrorCode(result);
@@ -433,7 +433,7 @@ namespace GmpSampleSim
 
                 GMPSmartDLL.FiscalPrinter_GetHandle();
 
-                result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket, 10000);
+                result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket, TIMEOUT);
                 if (result != 0)
                 {
                     HandleErrorCode(result);
@@ -562,7 +562,7 @@ namespace GmpSampleSim
                         {
                             result = GMPSmartDLL.FP3_PrintTotalsAndPayments(CurrentInterface,
                                                                                this.GetTransactionHandle(CurrentInterface),
-                                                                               10000);
+                                                                               TIMEOUT);
                             // Error 2080 is accepted as continuing along with success at each
                             // print step; any other error stops the closing sequence.
                             if ((result != 0) && (result != 2080))
@@ -570,7 +570,7 @@ namespace GmpSampleSim
 
                             result = GMPSmartDLL.FP3_PrintBeforeMF(CurrentInterface,
                                                                       this.GetTransactionHandle(CurrentInterface),
-                                                                     10000);
+                                                                     TIMEOUT);
                             if ((result != 0) && (result != 2080))
                                 break;
 
@@ -591,7 +591,7 @@ namespace GmpSampleSim
                                                                                ref stUserMessage,
                                                                                (ushort)stUserMessage.Length,
                                                                                out stTicket,
-                                                                               10000);
+                                                                               TIMEOUT);
 
                             // The final print allows 100 seconds, longer than the other print
                             // steps.
@@ -607,7 +607,7 @@ namespace GmpSampleSim
                             UInt64 TransactionHandleControl = this.GetTransactionHandle(CurrentInterface);
                             result = GMPSmartDLL.FP3_Close(CurrentInterface,
                                                                   TransactionHandleControl,
-                                                                 10000);
+                                                                 TIMEOUT);
                             if (result == 0)
                                 DeleteTrxHandles(CurrentInterface, TransactionHandleControl);
                         }
@@ -689,7 +689,7 @@ namespace GmpSampleSim
 
             GMPSmartDLL.FiscalPrinter_GetHandle();
 
-            result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket, 10000);
+            result = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, this.GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket, TIMEOUT);
             if (result != 0)
             {
                 HandleErrorCode(result);
@@ -757,7 +757,7 @@ namespace GmpSampleSim
                                                         (UInt16)stHandleList.Length,
                                                         out numOfTotalRecord,
                                                         out outNumOfRecord,
-                                                        10000);
+                                                        TIMEOUT);
 
                     if (result != (UInt32)ErrorCodes.FPE_SUCCESS)
                         HandleErrorCode(result);
@@ -839,7 +839,7 @@ namespace GmpSampleSim
                 }
 
                 result = Json_GMPSmartDLL.Json_FP3_CariHesap(CurrentInterface, this.GetTransactionHandle(CurrentInterface), getAmount(this.m_txtInputData.Text),
-                        out stTicket, clientName, clientPersonID, clientVKN, invoiceVKN, invoiceDate, 10000);
+                        out stTicket, clientName, clientPersonID, clientVKN, invoiceVKN, invoiceDate, TIMEOUT);
 
                 if (result != 0)
                 {

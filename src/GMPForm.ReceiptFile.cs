@@ -79,7 +79,7 @@ namespace GmpSampleSim
                 }
 
                 if (currencyCode == 0)
-                    currencyCode = 949;
+                    currencyCode = (ushort)ECurrency.CURRENCY_TL;
                 // Convert.ToUInt32 rounds instead of truncating, so 0.29 * 100, which is
                 // 28.999999999999996, still gives 29. A value of 150.75 gives 15075.
                 paymentamount = Convert.ToUInt32(inAmount * 100);
@@ -167,7 +167,7 @@ namespace GmpSampleSim
         {
             uint result;
 
-            ushort currencyCode = 949; /* TL */
+            ushort currencyCode = (ushort)ECurrency.CURRENCY_TL;
             string itemName = inName;
             string itemBarcode = inBarcode;
             // Amount goes to minor units and quantity to thousandths, matching countPrecition 3. A
@@ -255,7 +255,7 @@ namespace GmpSampleSim
                     stItemList.Add(stItem);
                     result = Json_GMPSmartDLL.FP3_ItemSale(
                         CurrentInterface, GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket,
-                        10000);
+                        TIMEOUT);
                     if (result == 0x0813) /* Fiş limiti aşıldı. Faturalı işleme geçmek ister misiniz? */
                     {
                         DialogResult messageResult = GmpSampleSim.Properties.Settings.Default.DefaultCulture == "en-GB" ?
@@ -280,7 +280,7 @@ namespace GmpSampleSim
 
                             result = Json_GMPSmartDLL.FP3_GetTicket(
                                 CurrentInterface, GetTransactionHandle(CurrentInterface), ref stTicket,
-                                10000);
+                                TIMEOUT);
                             if (result != 0)
                             {
                                 HandleErrorCode(result);
@@ -298,7 +298,7 @@ namespace GmpSampleSim
                             stInvoiceFis.amount = (m_txtInvoiceAmount.Text == "")
                                 ? 0
                                 : Convert.ToUInt64(m_txtInvoiceAmount.Text);
-                            stInvoiceFis.currency = 949;
+                            stInvoiceFis.currency = (ushort)ECurrency.CURRENCY_TL;
                             if (m_comboBoxCurrency.Text != "")
                                 stInvoiceFis.currency = Convert.ToUInt16(m_comboBoxCurrency.Text.Substring(0, 3));
 
@@ -333,7 +333,7 @@ namespace GmpSampleSim
                                     CurrentInterface, ref interTrxHandle, isBackground,
                                     GetUniqueIdByInterface(CurrentInterface),
                                     24, null, 0, null, 0,
-                                    10000);
+                                    TIMEOUT);
 
                                 AddTrxHandles(CurrentInterface, interTrxHandle, isBackground);
 
@@ -344,7 +344,7 @@ namespace GmpSampleSim
                                 }
                                 result = GMPSmartDLL.FP3_OptionFlags(
                                     CurrentInterface, GetTransactionHandle(CurrentInterface),
-                                    ref Trx_OptionFlags, 0x07, 0, 10000);
+                                    ref Trx_OptionFlags, 0x07, 0, TIMEOUT);
                                 if (result != 0)
                                 {
                                     HandleErrorCode(result);
@@ -353,7 +353,7 @@ namespace GmpSampleSim
 
                             result = Json_GMPSmartDLL.FP3_SetInvoice(
                                 CurrentInterface, GetTransactionHandle(CurrentInterface), ref stInvoiceFis,
-                                ref stTicket, 10000);
+                                ref stTicket, TIMEOUT);
                             if (result != 0)
                             {
                                 HandleErrorCode(result);
@@ -363,7 +363,7 @@ namespace GmpSampleSim
                             result = GMPSmartDLL.FP3_TicketHeader(
                                 CurrentInterface, GetTransactionHandle(CurrentInterface),
                                 TTicketType.TInvoice,
-                                10000);
+                                TIMEOUT);
                             // 0x081E is accepted here as well as 0.
                             if (result != 0 && result != 0x081E)
                             {
@@ -377,7 +377,7 @@ namespace GmpSampleSim
                                 result = Json_GMPSmartDLL.FP3_ItemSale(
                                     CurrentInterface, GetTransactionHandle(CurrentInterface),
                                     ref itemFis, ref stTicketFis,
-                                    10000);
+                                    TIMEOUT);
                                 if (result != 0)
                                 {
                                     HandleErrorCode(result);
@@ -403,7 +403,7 @@ namespace GmpSampleSim
                     //cihaz mesgulse transactionu kapatip acilmasi saglaniyor.
                     ClearTransactionUniqueId(CurrentInterface);
                     ulong trxHandle = GetTransactionHandle(CurrentInterface);
-                    uint closeResult = GMPSmartDLL.FP3_Close(CurrentInterface, trxHandle, 10000);
+                    uint closeResult = GMPSmartDLL.FP3_Close(CurrentInterface, trxHandle, TIMEOUT);
                     if (closeResult == 0)
                         DeleteTrxHandles(CurrentInterface, trxHandle);
                 }
@@ -467,7 +467,7 @@ namespace GmpSampleSim
             stItem.subType = 0;
             stItem.deptIndex = 0;
             stItem.amount = (uint)itemAmount;
-            stItem.currency = 949; /* TL */
+            stItem.currency = (ushort)ECurrency.CURRENCY_TL;
             stItem.count = itemCount;
             stItem.unitType = unitType;
             stItem.pluPriceIndex = 0;
@@ -499,7 +499,7 @@ namespace GmpSampleSim
                 if (result == 0)
                     result = Json_GMPSmartDLL.FP3_ItemSale(
                         CurrentInterface, GetTransactionHandle(CurrentInterface), ref stItem, ref stTicket,
-                        10000);
+                        TIMEOUT);
                 HandleErrorCode(result);
                 if (result == 0)
                     DisplayTransaction(stTicket, false);
@@ -846,7 +846,7 @@ namespace GmpSampleSim
             m_lblErrorCode.Text = "";
             // Echo, pairing, departments and currency must succeed in this order, and the first
             // failure stops pairing.
-            uint result = Json_GMPSmartDLL.FP3_Echo(CurrentInterface, ref stEcho, 10000);
+            uint result = Json_GMPSmartDLL.FP3_Echo(CurrentInterface, ref stEcho, TIMEOUT);
             progressBar1.Value += 10;
             if (result != 0)
             {
@@ -869,7 +869,7 @@ namespace GmpSampleSim
             stPairing.szProcTime = m_lblProcTime.Text.Substring(0, 2) + m_lblProcTime.Text.Substring(3, 2) +
                                    m_lblProcTime.Text.Substring(6, 2);
 
-            result = Json_GMPSmartDLL.FP3_StartPairingInit(CurrentInterface, ref stPairing, ref pairingResp, 10000);
+            result = Json_GMPSmartDLL.FP3_StartPairingInit(CurrentInterface, ref stPairing, ref pairingResp, TIMEOUT);
             progressBar1.Value += 10;
             if (result != 0)
             {
@@ -899,7 +899,7 @@ namespace GmpSampleSim
             byte[] uniqueId ={0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF,0xFF};
             result = GMPSmartDLL.FP3_Start(CurrentInterface, ref inTrxHandle, isBackground, uniqueId, uniqueId.Length,
                 null, 0, null, 0,
-                10000);
+                TIMEOUT);
 
             AddTrxHandles(CurrentInterface, inTrxHandle, isBackground);
             progressBar1.Value += 10;
@@ -932,7 +932,7 @@ namespace GmpSampleSim
                 result = 0;
                 if (trxHandle != 0)
                 {
-                    result = GMPSmartDLL.FP3_Close(CurrentInterface, trxHandle, 10000);
+                    result = GMPSmartDLL.FP3_Close(CurrentInterface, trxHandle, TIMEOUT);
                     if (result == 0)
                         DeleteTrxHandles(CurrentInterface, trxHandle);
                     ClearTransactionUniqueId(CurrentInterface);

@@ -671,7 +671,7 @@ namespace GmpSampleSim
             UInt16 selectedCurrency = (UInt16)this.m_comboBoxCurrency.SelectedIndex;
             if (selectedCurrency == 0)
             {
-                selectedCurrency = 949;
+                selectedCurrency = (UInt16)ECurrency.CURRENCY_TL;
             }
 
             if (m_txtInputData.Text.Length > 0)
@@ -704,7 +704,7 @@ namespace GmpSampleSim
             stItem.subType = 0;
             stItem.deptIndex = 0;
             stItem.amount = amount;
-            stItem.currency = 949;
+            stItem.currency = (UInt16)ECurrency.CURRENCY_TL;
             stItem.count = count;
             stItem.unitType = unitType;
             stItem.pluPriceIndex = 0;

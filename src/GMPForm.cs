@@ -1,7 +1,6 @@
 using System.Text;
 using System.Windows.Forms;
 using System;
-using GmpSampleSim;
 
 
 namespace GmpSampleSim
@@ -39,7 +38,7 @@ namespace GmpSampleSim
             // asked for more entries than the array holds.
             Byte PaymentAppCount = 24;
             Byte PaymentAppCountRes = 0;
-            UInt16 currencyCode = 949;
+            UInt16 currencyCode = (UInt16)ECurrency.CURRENCY_TL;
 
             // The combo text must begin with three digits, such as "949 ...", which are parsed as
             // the numeric currency code. Empty text keeps the default. Non-numeric leading
@@ -92,7 +91,7 @@ namespace GmpSampleSim
 						PaymentBank[i] = new ST_PAYMENT_APPLICATION_INFO();
 					}
 
-					result = Json_GMPSmartDLL.FP3_GetVasApplicationInfo((uint)CurrentInterface, ref PaymentAppCount, ref PaymentAppCountRes, ref PaymentBank, 9);
+					result = Json_GMPSmartDLL.FP3_GetVasApplicationInfo(CurrentInterface, ref PaymentAppCount, ref PaymentAppCountRes, ref PaymentBank, 9);
 
                     if (result != GMPSmartDLL.GMP_OK)
                     {
@@ -132,7 +131,7 @@ namespace GmpSampleSim
                             BankCount = 5;
                             BankCountRes = 0;
 
-                            result = Json_GMPSmartDLL.FP3_GetVasLoyaltyServiceInfo((uint)CurrentInterface, ref BankCount, ref BankCountRes, ref stLoyaltyServiceInfo, paymentAppForm.pstPaymentApplicationInfoSelected.u16AppId);
+                            result = Json_GMPSmartDLL.FP3_GetVasLoyaltyServiceInfo(CurrentInterface, ref BankCount, ref BankCountRes, ref stLoyaltyServiceInfo, paymentAppForm.pstPaymentApplicationInfoSelected.u16AppId);
                             if (result != GMPSmartDLL.GMP_OK)
                             {
                                 HandleErrorCode(result);
@@ -211,7 +210,7 @@ namespace GmpSampleSim
 
                         // Runs after whichever AppType branch applied. For any other AppType the
                         // request goes out with only its defaults set.
-                        result = Json_GMPSmartDLL.FP3_FunctionVasPaymentRefund((uint)CurrentInterface, ref stPaymentRequest, 120000);
+                        result = Json_GMPSmartDLL.FP3_FunctionVasPaymentRefund(CurrentInterface, ref stPaymentRequest, 120000);
                     }
                     break;
 
@@ -226,7 +225,7 @@ namespace GmpSampleSim
                         return;
                     }
 
-                    result = Json_GMPSmartDLL.FP3_GetPaymentApplicationInfo((uint)CurrentInterface, ref BankCount, ref BankCountRes, ref PaymentBank, 24);
+                    result = Json_GMPSmartDLL.FP3_GetPaymentApplicationInfo(CurrentInterface, ref BankCount, ref BankCountRes, ref PaymentBank, 24);
 
                     if (result != GMPSmartDLL.GMP_OK)
                     {
@@ -261,7 +260,7 @@ namespace GmpSampleSim
                     // always 949 here, whatever the currency combo shows.
                     stPaymentRequest.typeOfPayment = 17;
                     stPaymentRequest.payAmount = PaymentAmount;
-                    stPaymentRequest.payAmountCurrencyCode = 949;
+                    stPaymentRequest.payAmountCurrencyCode = (UInt16)ECurrency.CURRENCY_TL;
 
                 
                     bankParams = new BankAppParams(true);
@@ -505,7 +504,7 @@ namespace GmpSampleSim
                     stPaymentRequest.rawData = Encoding.Default.GetBytes("RawData from external application for the payment application");
                     stPaymentRequest.rawDataLen = (UInt16)stPaymentRequest.rawData.Length;
 
-                    result = Json_GMPSmartDLL.FP3_FunctionBankingRefund((uint)CurrentInterface, ref stPaymentRequest, 120000);
+                    result = Json_GMPSmartDLL.FP3_FunctionBankingRefund(CurrentInterface, ref stPaymentRequest, 120000);
                     break;
 
                 case FunctionFlags.GMP_EXT_DEVICE_FUNC_BANKA_IPTAL:
@@ -524,9 +523,9 @@ namespace GmpSampleSim
                     stPaymentRequest.typeOfPayment = 28;
                     stPaymentRequest.subtypeOfPayment = 0;
                     stPaymentRequest.payAmount = PaymentAmount;
-                    stPaymentRequest.payAmountCurrencyCode = 949;
+                    stPaymentRequest.payAmountCurrencyCode = (UInt16)ECurrency.CURRENCY_TL;
 
-                    result = Json_GMPSmartDLL.FP3_GetPaymentApplicationInfo((uint)CurrentInterface, ref BankCount, ref BankCountRes, ref PaymentBank, 24);
+                    result = Json_GMPSmartDLL.FP3_GetPaymentApplicationInfo(CurrentInterface, ref BankCount, ref BankCountRes, ref PaymentBank, 24);
                     if (result != GMPSmartDLL.GMP_OK)
                     {
                         HandleErrorCode(result);
@@ -574,11 +573,11 @@ namespace GmpSampleSim
 
                     stPaymentRequest.rawData = Encoding.Default.GetBytes("RawData from external application for the payment application");
                     stPaymentRequest.rawDataLen = (UInt16)stPaymentRequest.rawData.Length;
-                    result = Json_GMPSmartDLL.FP3_FunctionBankingRefund((uint)CurrentInterface, ref stPaymentRequest, 120000);
+                    result = Json_GMPSmartDLL.FP3_FunctionBankingRefund(CurrentInterface, ref stPaymentRequest, 120000);
                     break;
 
                 case FunctionFlags.GMP_EXT_DEVICE_FUNC_BIT_CEKMECE_ACMA:
-                    result = GMPSmartDLL.FP3_FunctionOpenDrawer((uint)CurrentInterface);
+                    result = GMPSmartDLL.FP3_FunctionOpenDrawer(CurrentInterface);
                     break;
 
                 case FunctionFlags.GMP_EXT_DEVICE_FUNC_BIT_BANKA_GUN_SONU:
@@ -597,16 +596,16 @@ namespace GmpSampleSim
                             return;
                         u16BKMId = Convert.ToUInt16(form.textBox1.Text);
 
-                        result = Json_GMPSmartDLL.FP3_FunctionBankingBatch((uint)CurrentInterface, u16BKMId, ref numberOfDifferentBank, ref stBankingBatchResult, 120000);
+                        result = Json_GMPSmartDLL.FP3_FunctionBankingBatch(CurrentInterface, u16BKMId, ref numberOfDifferentBank, ref stBankingBatchResult, 120000);
                     }
                     break;
 
                 case FunctionFlags.GMP_EXT_DEVICE_FUNC_BIT_BANKA_PARAM_YUKLE:
-                    result = GMPSmartDLL.FP3_FunctionBankingParameter((uint)CurrentInterface, 120000);
+                    result = GMPSmartDLL.FP3_FunctionBankingParameter(CurrentInterface, 120000);
                     break;
 
                 case FunctionFlags.GMP_EXT_DEVICE_FUNC_BIT_PARAM_YUKLE:
-                    result = GMPSmartDLL.FP3_FunctionEcrParameter((uint)CurrentInterface, 120000);
+                    result = GMPSmartDLL.FP3_FunctionEcrParameter(CurrentInterface, 120000);
                     break;
 
                 case FunctionFlags.GMP_EXT_DEVICE_FUNC_BIT_Z_RAPOR:
@@ -665,7 +664,7 @@ namespace GmpSampleSim
                     if (FunctionFlag == FunctionFlags.GMP_EXT_DEVICE_FUNC_BIT_Z_RAPOR_GONDER)
                     {
                         ST_Z_REPORT stZReport = new ST_Z_REPORT();
-                        result = Json_GMPSmartDLL.FP3_FunctionReadZReport((uint)CurrentInterface, ref function_parameters, ref stZReport, 120000);
+                        result = Json_GMPSmartDLL.FP3_FunctionReadZReport(CurrentInterface, ref function_parameters, ref stZReport, 120000);
                         if (result == GMPSmartDLL.GMP_OK)
                         {
                             DisplayZReport(stZReport);
@@ -676,7 +675,7 @@ namespace GmpSampleSim
                         // Without a password no report is requested, and result stays 0 for the
                         // final handler.
                         if (form3.m_PASS != "")
-                            result = Json_GMPSmartDLL.FP3_FunctionReports((uint)CurrentInterface, function_flag, ref function_parameters, 120000);
+                            result = Json_GMPSmartDLL.FP3_FunctionReports(CurrentInterface, function_flag, ref function_parameters, 120000);
                     }
                     break;             
 

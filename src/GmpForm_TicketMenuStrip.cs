@@ -278,7 +278,7 @@ namespace GmpSampleSim
                 /***** FP3_Start ****/
                 byte[] tempUniqueId = GetUniqueIdByInterface(CurrentInterface);
 
-                ret = GMPSmartDLL.FP3_Start(CurrentInterface, ref trHandle, isBackground, tempUniqueId, 24, null, 0, null, 0, 10000);
+                ret = GMPSmartDLL.FP3_Start(CurrentInterface, ref trHandle, isBackground, tempUniqueId, 24, null, 0, null, 0, TIMEOUT);
 
                 if (ret == 0)
                 {
@@ -301,7 +301,7 @@ namespace GmpSampleSim
                     // The transaction is opened only to obtain a unique ID and is closed at once.
                     // Its handle is dropped only when the close succeeds.
                     ulong trHandleTemp = GetTransactionHandle(CurrentInterface);
-                    ret = GMPSmartDLL.FP3_Close(CurrentInterface, trHandleTemp, 10000);
+                    ret = GMPSmartDLL.FP3_Close(CurrentInterface, trHandleTemp, TIMEOUT);
 
                     if (ret == 0)
                         DeleteTrxHandles(CurrentInterface, trHandleTemp);
@@ -343,7 +343,7 @@ namespace GmpSampleSim
             m_listTransaction.Items.Clear();
             byte[] bBarcode = new byte[20];
             ConvertAscToBcdArray(m_txtInputData.Text, ref bBarcode, 20);
-            ret = Json_GMPSmartDLL.FP3_GetPLU(CurrentInterface, m_txtInputData.Text, ref pluRecord, ref pluGroup, pluGroupCount, 10000);
+            ret = Json_GMPSmartDLL.FP3_GetPLU(CurrentInterface, m_txtInputData.Text, ref pluRecord, ref pluGroup, pluGroupCount, TIMEOUT);
             if (ret == 0)
             {
                 tabControl1.SelectedIndex = 0;
@@ -431,7 +431,7 @@ namespace GmpSampleSim
             if (m_chcTaxFreeActive2.Checked) item.flag |= 0x8000;  // Tax From Department Active
             m_chcTaxFreeActive2.Checked = false;
 
-            ret = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, GetTransactionHandle(CurrentInterface), ref item, ref iPacket, 10000);
+            ret = Json_GMPSmartDLL.FP3_ItemSale(CurrentInterface, GetTransactionHandle(CurrentInterface), ref item, ref iPacket, TIMEOUT);
 
             if (ret != 0)
             {
@@ -506,7 +506,7 @@ namespace GmpSampleSim
                 if (ret != 0)
                     return;
 
-                ret = Json_GMPSmartDLL.FP3_KasaAvans(CurrentInterface, GetTransactionHandle(CurrentInterface), getAmount(m_txtInputData.Text), ref iPacket, 10000);
+                ret = Json_GMPSmartDLL.FP3_KasaAvans(CurrentInterface, GetTransactionHandle(CurrentInterface), getAmount(m_txtInputData.Text), ref iPacket, TIMEOUT);
 
                 if (ret != 0)
                 {
@@ -541,7 +541,7 @@ namespace GmpSampleSim
                 if (ret != 0)
                     return;
 
-                ret = Json_GMPSmartDLL.FP3_KasaPayment(CurrentInterface, GetTransactionHandle(CurrentInterface), getAmount(m_txtInputData.Text), ref iPacket, 10000);
+                ret = Json_GMPSmartDLL.FP3_KasaPayment(CurrentInterface, GetTransactionHandle(CurrentInterface), getAmount(m_txtInputData.Text), ref iPacket, TIMEOUT);
 
                 if (ret != 0)
                 {
@@ -568,7 +568,7 @@ namespace GmpSampleSim
             m_lblErrorCode.Text = "";
 
             ST_ECHO echo = new ST_ECHO();
-            uint ret = Json_GMPSmartDLL.FP3_Echo(CurrentInterface, ref echo, 10000);
+            uint ret = Json_GMPSmartDLL.FP3_Echo(CurrentInterface, ref echo, TIMEOUT);
             if (ret != 0)
             {
                 HandleErrorCode(ret);
@@ -589,7 +589,7 @@ namespace GmpSampleSim
 
             // Pairing goes on to read departments and currency only after a successful echo and
             // pairing init. Any failure stops at that step, and no transaction is started.
-            ret = Json_GMPSmartDLL.FP3_StartPairingInit(CurrentInterface, ref pairing, ref pairingResp, 10000);
+            ret = Json_GMPSmartDLL.FP3_StartPairingInit(CurrentInterface, ref pairing, ref pairingResp, TIMEOUT);
             if (ret != 0)
             {
                 HandleErrorCode(ret);
@@ -622,7 +622,7 @@ namespace GmpSampleSim
             // An all-0xFF unique ID is passed here as the ID for this start call, in contrast to
             // the stored per-interface ID used by the unique-ID menu.
             ret = GMPSmartDLL.FP3_Start(CurrentInterface, ref trHandle, isBackground, EmptyUniqueId,
-                EmptyUniqueId.Length, null, 0, null, 0, 10000);
+                EmptyUniqueId.Length, null, 0, null, 0, TIMEOUT);
 
             AddTrxHandles(CurrentInterface, trHandle, isBackground);
 
@@ -655,7 +655,7 @@ namespace GmpSampleSim
                     ret = 0;
                 if (handle != 0)
                 {
-                    ret = GMPSmartDLL.FP3_Close(CurrentInterface, handle, 10000);
+                    ret = GMPSmartDLL.FP3_Close(CurrentInterface, handle, TIMEOUT);
                     if (ret == 0)
                         DeleteTrxHandles(CurrentInterface, handle);
 

@@ -40,7 +40,7 @@ namespace GmpSampleSim
             uint amount;
             uint.TryParse(txtAmount.Text, out amount);
             ST_PAYMENT_REQUEST[] requests = new ST_PAYMENT_REQUEST[] {
-                new ST_PAYMENT_REQUEST { typeOfPayment = 1, payAmountCurrencyCode = 949, payAmount = amount } };
+                new ST_PAYMENT_REQUEST { typeOfPayment = 1, payAmountCurrencyCode = (ushort)ECurrency.CURRENCY_TL, payAmount = amount } };
             ShowResult(MainWindow.GetPaymentTest(requests, 1));
         }
     }
