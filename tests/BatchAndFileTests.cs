@@ -13,8 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Job 29 (batch mode), job 30 (receipt files from the watched folder), job 6 (unique ID
-    /// from the web service).
+    /// Batch mode, receipt files from the watched folder, the unique ID from the web service.
     /// </summary>
     public class BatchAndFileTests
     {
@@ -116,7 +115,7 @@ namespace Tests
             });
         }
 
-        // ------------------------------------------------------------ receipt files (job 30)
+        // ------------------------------------------------------------ receipt files
 
         const string SaleXml =
             "<SalesCollection>\n" +
@@ -329,7 +328,7 @@ namespace Tests
             });
         }
 
-        // ------------------------------------------------------------ unique ID service (job 6)
+        // ------------------------------------------------------------ unique ID service
 
         [Fact]
         public void ServiceGivesAUniqueIdAndKeepsTheSign()

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 19-28: tables, reports and functions, bitmap files, user messages, the test dialog.
+    /// Tables, reports and functions, bitmap files, user messages, the test dialog.
     /// </summary>
     public class TablesAndFunctionTests
     {
