@@ -454,14 +454,14 @@ namespace GmpSampleSim
 
             if (this.m_rbBatchMode.Checked)
             {
-                Byte[] bytex = new Byte[1024];
+                Byte[] buffer = new Byte[1024];
                 int encodedLength = 0;
 
                 // In batch mode only the first payment request is encoded and queued; nothing is
                 // sent to the device and 0 is returned.
-                encodedLength = Json_GMPSmartDLL.prepare_Payment(bytex, bytex.Length, ref stPaymentRequest[0]);
+                encodedLength = Json_GMPSmartDLL.prepare_Payment(buffer, buffer.Length, ref stPaymentRequest[0]);
 
-                this.AddIntoCommandBatch("prepare_Payment", 16747145, bytex, encodedLength);
+                this.AddIntoCommandBatch("prepare_Payment", 16747145, buffer, encodedLength);
                 return 0;
             }
 
@@ -738,7 +738,7 @@ namespace GmpSampleSim
                 UInt16 outNumOfRecord = 0;
                 UInt16 inIndex = 0;
 
-                Byte mark = 0;
+                Byte background = 0;
                 ST_HANDLE_LIST[] stHandleList = new ST_HANDLE_LIST[64];
 
                 do
@@ -766,8 +766,8 @@ namespace GmpSampleSim
                     {
                         //enter into non name handles to read from handles file
                         if (stHandleList[j].Handle != 0)
-                            AddTrxHandles(HandlerList[i], stHandleList[j].Handle, mark);
-                        mark = 1;
+                            AddTrxHandles(HandlerList[i], stHandleList[j].Handle, background);
+                        background = 1;
                     }
 
                     inIndex = (UInt16)(inIndex + outNumOfRecord);
@@ -780,7 +780,7 @@ namespace GmpSampleSim
         {
             uint result;
             ST_TICKET stTicket = new ST_TICKET();
-            String clientName, clientPersonID, clientVKN, invoiceVKN, invoiceDate;
+            String clientName, clientPersonID, clientVKN, documentNo, invoiceDate;
 
             int amount = getAmount(m_txtInputData.Text);
             // A zero amount is rejected before batch mode, so batch entries always carry a
@@ -793,11 +793,11 @@ namespace GmpSampleSim
 
             if (this.m_rbBatchMode.Checked)
             {
-                Byte[] bytex = new Byte[1024];
+                Byte[] buffer = new Byte[1024];
                 int encodedLength = 0;
-                encodedLength = GMPSmartDLL.prepare_CariHesap(bytex, bytex.Length, amount, this.m_txtCariHesapCustName.Text, this.m_txtCariHesapTCKN.Text,
+                encodedLength = GMPSmartDLL.prepare_CariHesap(buffer, buffer.Length, amount, this.m_txtCariHesapCustName.Text, this.m_txtCariHesapTCKN.Text,
                     this.m_txtCariHesapVKN.Text, this.m_txtCariHesapDokumanNo.Text, this.m_dateCariHesapDate.Value.ToString("ddMMyy"));
-                this.AddIntoCommandBatch("prepare_CariHesap", 16747145, bytex, encodedLength);
+                this.AddIntoCommandBatch("prepare_CariHesap", 16747145, buffer, encodedLength);
                 return;
             }
 
@@ -827,7 +827,7 @@ namespace GmpSampleSim
                     return;
                 }
 
-                invoiceVKN = this.m_txtCariHesapDokumanNo.Text;
+                documentNo = this.m_txtCariHesapDokumanNo.Text;
                 // The date is sent as DDMMYY, for example 5 March 2024 becomes 050324.
                 invoiceDate = this.m_dateCariHesapDate.Value.Day.ToString().PadLeft(2, '0') + this.m_dateCariHesapDate.Value.Month.ToString().PadLeft(2, '0') + this.m_dateCariHesapDate.Value.Year.ToString().Substring(2, 2).PadLeft(2, '0');
 
@@ -839,7 +839,7 @@ namespace GmpSampleSim
                 }
 
                 result = Json_GMPSmartDLL.Json_FP3_CariHesap(CurrentInterface, this.GetTransactionHandle(CurrentInterface), getAmount(this.m_txtInputData.Text),
-                        out stTicket, clientName, clientPersonID, clientVKN, invoiceVKN, invoiceDate, TIMEOUT);
+                        out stTicket, clientName, clientPersonID, clientVKN, documentNo, invoiceDate, TIMEOUT);
 
                 if (result != 0)
                 {

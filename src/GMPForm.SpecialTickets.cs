@@ -387,7 +387,7 @@ namespace GmpSampleSim
         /// </summary>
         void m_chcJumpToEcrOptions_CheckedChanged(object sender, System.EventArgs e)
         {
-            int matrahsizTypeSum = Convert.ToInt32(this.m_lblOptionSum.Text);
+            int optionSum = Convert.ToInt32(this.m_lblOptionSum.Text);
 
             CheckBox cb = (CheckBox)sender;
 
@@ -399,171 +399,171 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_RETURN_AFTER_SINGLE_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~2;
+                        optionSum = optionSum & ~2;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 1);
+                        optionSum = optionSum | (1 << 1);
                     }
                     break;
                 case "GMP3_OPTION_RETURN_AFTER_COMPLETE_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~4;
+                        optionSum = optionSum & ~4;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 2);
+                        optionSum = optionSum | (1 << 2);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_ITEM":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~8;
+                        optionSum = optionSum & ~8;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 3);
+                        optionSum = optionSum | (1 << 3);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_VOID_ITEM":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~16;
+                        optionSum = optionSum & ~16;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 4);
+                        optionSum = optionSum | (1 << 4);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_VOID_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~32;
+                        optionSum = optionSum & ~32;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 5);
+                        optionSum = optionSum | (1 << 5);
                     }
                     break;
                 case "GMP3_OPTION_CONTINUE_IN_OFFLINE_MODE":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~64;
+                        optionSum = optionSum & ~64;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 6);
+                        optionSum = optionSum | (1 << 6);
                     }
                     break;
                 case "GMP3_OPTION_DONT_SEND_TRANSACTION_RESULT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~128;
+                        optionSum = optionSum & ~128;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 7);
+                        optionSum = optionSum | (1 << 7);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_CASH_TL":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~131072;
+                        optionSum = optionSum & ~131072;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 17);
+                        optionSum = optionSum | (1 << 17);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_CASH_EXCHANGE":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~262144;
+                        optionSum = optionSum & ~262144;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 18);
+                        optionSum = optionSum | (1 << 18);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_BANKCARD":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~524288;
+                        optionSum = optionSum & ~524288;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 19);
+                        optionSum = optionSum | (1 << 19);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_YEMEKCEKI":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~1048576;
+                        optionSum = optionSum & ~1048576;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 20);
+                        optionSum = optionSum | (1 << 20);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_MOBILE":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~2097152;
+                        optionSum = optionSum & ~2097152;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 21);
+                        optionSum = optionSum | (1 << 21);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_HEDIYECEKI":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~4194304;
+                        optionSum = optionSum & ~4194304;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 22);
+                        optionSum = optionSum | (1 << 22);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_IKRAM":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~8388608;
+                        optionSum = optionSum & ~8388608;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 23);
+                        optionSum = optionSum | (1 << 23);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_ODEMESIZ":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~16777216;
+                        optionSum = optionSum & ~16777216;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 24);
+                        optionSum = optionSum | (1 << 24);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_KAPORA":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~33554432;
+                        optionSum = optionSum & ~33554432;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 25);
+                        optionSum = optionSum | (1 << 25);
                     }
                     break;
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT_PUAN":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~67108864;
+                        optionSum = optionSum & ~67108864;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | (1 << 26);
+                        optionSum = optionSum | (1 << 26);
                     }
                     break;
                 // 134086656 is the sum of bits 17 through 26, so this box sets or clears every
@@ -572,16 +572,16 @@ namespace GmpSampleSim
                 case "GMP3_OPTION_DONT_ALLOW_NEW_PAYMENT":
                     if (isChecked == false)
                     {
-                        matrahsizTypeSum = matrahsizTypeSum & ~134086656;
+                        optionSum = optionSum & ~134086656;
                     }
                     else
                     {
-                        matrahsizTypeSum = matrahsizTypeSum | 134086656;
+                        optionSum = optionSum | 134086656;
                     }
                     break;
             }
 
-            this.m_lblOptionSum.Text = matrahsizTypeSum.ToString();
+            this.m_lblOptionSum.Text = optionSum.ToString();
         }
         
         void m_btnCompleteJumpToEcr_Click(object sender, EventArgs e)

@@ -160,13 +160,13 @@ namespace GmpSampleSim
                                 if (dialogResult != DialogResult.OK)
                                     return;
 
-                                PaymentAppForm PaymentTypeForm = new PaymentAppForm(1); 
-                                dialogResult = PaymentTypeForm.ShowDialog();
+                                PaymentAppForm paymentTypeForm = new PaymentAppForm(1); 
+                                dialogResult = paymentTypeForm.ShowDialog();
                                 if (dialogResult != DialogResult.OK)
                                     return;
 
                                 stPaymentRequest.PaymentProvisionId = form.textBox1.Text;
-                                stPaymentRequest.typeOfPayment = PaymentTypeForm.m_paymentType;
+                                stPaymentRequest.typeOfPayment = paymentTypeForm.m_paymentType;
                                 stPaymentRequest.payAmountCurrencyCode = currencyCode;
                                 stPaymentRequest.payAmount = PaymentAmount;
                                 stPaymentRequest.bankBkmId = paymentAppForm.pstLoyaltyServiceInfoSelected.u16AppId;
@@ -194,13 +194,13 @@ namespace GmpSampleSim
                             if (dialogResult != DialogResult.OK)
                                 return;
 
-                            PaymentAppForm PaymentTypeForm = new PaymentAppForm(1);
-                            dialogResult = PaymentTypeForm.ShowDialog();
+                            PaymentAppForm paymentTypeForm = new PaymentAppForm(1);
+                            dialogResult = paymentTypeForm.ShowDialog();
                             if (dialogResult != DialogResult.OK)
                                 return;
 
                             stPaymentRequest.PaymentProvisionId = form.textBox1.Text;
-                            stPaymentRequest.typeOfPayment = PaymentTypeForm.m_paymentType;
+                            stPaymentRequest.typeOfPayment = paymentTypeForm.m_paymentType;
 
                             stPaymentRequest.payAmountCurrencyCode = currencyCode;
                             stPaymentRequest.payAmount = PaymentAmount;
@@ -635,10 +635,10 @@ namespace GmpSampleSim
                     // zero. The copy length is the character count, so a password longer than 13
                     // characters throws.
                     function_parameters.supervisor = new byte[13];
-                    PassForm form3 = new PassForm();
-                    form3.ShowDialog();
-                    if(form3.m_PASS !="")
-                        Array.Copy(Encoding.Default.GetBytes(form3.m_PASS), function_parameters.supervisor, form3.m_PASS.Length);
+                    PassForm passForm = new PassForm();
+                    passForm.ShowDialog();
+                    if(passForm.m_PASS !="")
+                        Array.Copy(Encoding.Default.GetBytes(passForm.m_PASS), function_parameters.supervisor, passForm.m_PASS.Length);
                     // Date and time limits are sent only while checkBox1 is ticked. Otherwise they
                     // stay zero.
                     if (checkBox1.Checked)
@@ -674,7 +674,7 @@ namespace GmpSampleSim
                     {
                         // Without a password no report is requested, and result stays 0 for the
                         // final handler.
-                        if (form3.m_PASS != "")
+                        if (passForm.m_PASS != "")
                             result = Json_GMPSmartDLL.FP3_FunctionReports(CurrentInterface, function_flag, ref function_parameters, 120000);
                     }
                     break;             

@@ -92,12 +92,12 @@ namespace GmpSampleSim
 
             m_listTax.Items.Clear();
 
-            int iNumberOfActiveTax, iTaxIndex;
+            int iNumberOfActiveTax, iNumberOfActiveDept;
 
             ST_TAX_RATE[] taxRate = new ST_TAX_RATE[8];
             ST_DEPARTMENT[] gmpDepartment = new ST_DEPARTMENT[12];
             iNumberOfActiveTax = 0;
-            iTaxIndex = 0;
+            iNumberOfActiveDept = 0;
 
             // Departments are fetched only if the tax rates were read, and the tax list and grid
             // are refilled only if both calls succeed.
@@ -108,7 +108,7 @@ namespace GmpSampleSim
             }
             else
             {
-                ret = Json_GMPSmartDLL.FP3_GetDepartments(CurrentInterface, ref numberOfTotalDepartments, ref iTaxIndex, ref gmpDepartment, 12);
+                ret = Json_GMPSmartDLL.FP3_GetDepartments(CurrentInterface, ref numberOfTotalDepartments, ref iNumberOfActiveDept, ref gmpDepartment, 12);
                 if (ret != 0)
                 {
                     HandleErrorCode(ret);
@@ -139,9 +139,8 @@ namespace GmpSampleSim
                     table.Columns.Add("Amount");
                     table.Columns.Add("Currency");
                     table.Columns.Add("Limit Amount");
-                    // iTaxIndex receives the department count from FP3_GetDepartments and sets how
-                    // many grid rows are built.
-                    for (int i = 0; i < iTaxIndex; i++)
+                    // The department count from FP3_GetDepartments sets how many grid rows are built.
+                    for (int i = 0; i < iNumberOfActiveDept; i++)
                     {
                         System.Data.DataRow row = table.NewRow();
 
@@ -220,11 +219,11 @@ namespace GmpSampleSim
             ushort u16TotalRecordNumber = 0;
             ushort u16RequestedRecordNumber = 0;
             ushort u16ReceivedRecordNumber = 0;
-            ST_UNIQUE_ID[] unique1 = new ST_UNIQUE_ID[256];
+            ST_UNIQUE_ID[] uniqueIdList = new ST_UNIQUE_ID[256];
 
-            for (int j = 0; j < unique1.Length; j++)
+            for (int j = 0; j < uniqueIdList.Length; j++)
             {
-                unique1[j] = new ST_UNIQUE_ID();
+                uniqueIdList[j] = new ST_UNIQUE_ID();
             }
 
             u16RequestedRecordNumber = 0;
@@ -234,7 +233,7 @@ namespace GmpSampleSim
                 // Requests up to the 256 entries of the buffer, starting at the number of records
                 // already received. The loop ends once that count reaches the total the terminal
                 // reports, or on the first non-zero return.
-                ret = Json_GMPSmartDLL.FP3_FunctionGetUniqueIdList(CurrentInterface, ref unique1, Convert.ToUInt16(unique1.Length), u16RequestedRecordNumber, ref u16TotalRecordNumber, ref u16ReceivedRecordNumber, 50000);
+                ret = Json_GMPSmartDLL.FP3_FunctionGetUniqueIdList(CurrentInterface, ref uniqueIdList, Convert.ToUInt16(uniqueIdList.Length), u16RequestedRecordNumber, ref u16TotalRecordNumber, ref u16ReceivedRecordNumber, 50000);
 
                 if (ret != 0)
                     break;
@@ -243,14 +242,14 @@ namespace GmpSampleSim
                 // each call fills the buffer from index zero.
                 for (int i = 0; i < u16ReceivedRecordNumber; i++)
                 {
-                    string tempString2 = "";
+                    string uniqueIdText = "";
                     // Each unique ID is 24 bytes, shown as 48 hex digits, two per byte.
                     for (int j = 0; j < 24; j++)
                     {
-                        tempString2 += unique1[i].uniqueId[j].ToString("X2");
+                        uniqueIdText += uniqueIdList[i].uniqueId[j].ToString("X2");
                     }
 
-                    ListViewItem uniqueListItem = new ListViewItem(tempString2);
+                    ListViewItem uniqueListItem = new ListViewItem(uniqueIdText);
                     m_lstUniqueID.Items.Add(uniqueListItem.Text);
                 }
                 // Advances the start offset by the amount just received. If the terminal returns
