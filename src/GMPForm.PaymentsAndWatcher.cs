@@ -461,7 +461,7 @@ namespace GmpSampleSim
                 // sent to the device and 0 is returned.
                 encodedLength = Json_GMPSmartDLL.prepare_Payment(buffer, buffer.Length, ref stPaymentRequest[0]);
 
-                this.AddIntoCommandBatch("prepare_Payment", 16747145, buffer, encodedLength);
+                this.AddIntoCommandBatch("prepare_Payment", 0xFF8A89, buffer, encodedLength);
                 return 0;
             }
 
@@ -499,42 +499,42 @@ namespace GmpSampleSim
                         if (stTicket.KasaAvansAmount != 0)
                         {
                             logMessage += String.Format("KASA AVANS TOTAL: {0}",
-                                        formatAmount((uint)stTicket.KasaAvansAmount, ECurrency.CURRENCY_TL));
+                                        formatAmount(stTicket.KasaAvansAmount, ECurrency.CURRENCY_TL));
 
                             total = stTicket.KasaAvansAmount;
                         }
                         else if (stTicket.invoiceAmount != 0)
                         {
                             logMessage += String.Format("INVOICE TOTAL : {0}",
-                            formatAmount((uint)stTicket.invoiceAmount, ECurrency.CURRENCY_TL));
+                            formatAmount(stTicket.invoiceAmount, ECurrency.CURRENCY_TL));
 
                             total = stTicket.invoiceAmount;
                         }
-                        else if (stTicket.ticketType == 23)
+                        else if (stTicket.ticketType == (byte)TTicketType.TPayment)
                         {
-                            logMessage += String.Format("TOTAL : {0}", formatAmount((uint)stTicket.stPayment[0].payAmount, ECurrency.CURRENCY_TL));
+                            logMessage += String.Format("TOTAL : {0}", formatAmount(stTicket.stPayment[0].payAmount, ECurrency.CURRENCY_TL));
                         }
                         else
                         {
                             logMessage += String.Format("TOTAL : {0}",
-                                                   formatAmount((uint)stTicket.TotalReceiptAmount, ECurrency.CURRENCY_TL));
+                                                   formatAmount(stTicket.TotalReceiptAmount, ECurrency.CURRENCY_TL));
                         }
 
                         if (stTicket.CashBackAmount != 0)
                             logMessage += String.Format(Environment.NewLine + "CASHBACK : {0}",
-                                                formatAmount((uint)stTicket.CashBackAmount, ECurrency.CURRENCY_TL));
+                                                formatAmount(stTicket.CashBackAmount, ECurrency.CURRENCY_TL));
                         else
                         {
-                            // For ticket type 23 the remaining amount is the cash payment amount
+                            // For a payment ticket the remaining amount is the cash payment amount
                             // as reported; otherwise it is cash paid minus the first payment, or
                             // the total minus what has been paid. Example: total 1000, paid 600
                             // gives a remainder of 400.
-                            if (stTicket.ticketType == 23)
+                            if (stTicket.ticketType == (byte)TTicketType.TPayment)
                                 logMessage += String.Format(Environment.NewLine + "REMAIN : {0}",
                                                                formatAmount(stTicket.KasaPaymentAmount, ECurrency.CURRENCY_TL));
                             else
                                 logMessage += String.Format(Environment.NewLine + "REMAIN : {0}",
-                                                formatAmount((uint)(stTicket.KasaPaymentAmount != 0 ?
+                                                formatAmount((stTicket.KasaPaymentAmount != 0 ?
                                                 stTicket.KasaPaymentAmount - stTicket.stPayment[0].payAmount :
                                                 (total - stTicket.TotalReceiptPayment)), ECurrency.CURRENCY_TL));
                         }
@@ -563,15 +563,15 @@ namespace GmpSampleSim
                             result = GMPSmartDLL.FP3_PrintTotalsAndPayments(CurrentInterface,
                                                                                this.GetTransactionHandle(CurrentInterface),
                                                                                TIMEOUT);
-                            // Error 2080 is accepted as continuing along with success at each
+                            // Error 0x0820 is accepted as continuing along with success at each
                             // print step; any other error stops the closing sequence.
-                            if ((result != 0) && (result != 2080))
+                            if ((result != 0) && (result != 0x0820))
                                 break;
 
                             result = GMPSmartDLL.FP3_PrintBeforeMF(CurrentInterface,
                                                                       this.GetTransactionHandle(CurrentInterface),
                                                                      TIMEOUT);
-                            if ((result != 0) && (result != 2080))
+                            if ((result != 0) && (result != 0x0820))
                                 break;
 
                             ST_USER_MESSAGE[] stUserMessage = new ST_USER_MESSAGE[1];
@@ -580,7 +580,7 @@ namespace GmpSampleSim
                                 stUserMessage[i] = new ST_USER_MESSAGE();
                             }
 
-                            stUserMessage[0].flag = (UInt32)0x2010;
+                            stUserMessage[0].flag = 0x2010;
                             stUserMessage[0].message = Localization.ThankYou;
                             stUserMessage[0].len = (Byte)Localization.ThankYou.Length;
 
@@ -598,7 +598,7 @@ namespace GmpSampleSim
                             result = GMPSmartDLL.FP3_PrintMF(CurrentInterface,
                                                           this.GetTransactionHandle(CurrentInterface),
                                                           100000);
-                            if ((result != 0) && (result != 2080))
+                            if ((result != 0) && (result != 0x0820))
                                 break;
 
                             // The unique id is cleared before closing, and the stored handle is
@@ -615,14 +615,14 @@ namespace GmpSampleSim
                         DisplayTransaction(stTicket, false);
                         break;
                     }
-                // Results 2085 and 2086 only refresh the display; for 2086 the bank error texts of
-                // the last payment are added for card payment types.
-                case 2085:
+                // Results 0x0825 and 0x0826 only refresh the display; for 0x0826 the bank error
+                // texts of the last payment are added for card payment types.
+                case 0x0825:
                     {
                         DisplayTransaction(stTicket, false);
                         break;
                     }
-                case 2086:
+                case 0x0826:
                     {
                         DisplayTransaction(stTicket, false);
 
@@ -797,7 +797,7 @@ namespace GmpSampleSim
                 int encodedLength = 0;
                 encodedLength = GMPSmartDLL.prepare_CariHesap(buffer, buffer.Length, amount, this.m_txtCariHesapCustName.Text, this.m_txtCariHesapTCKN.Text,
                     this.m_txtCariHesapVKN.Text, this.m_txtCariHesapDokumanNo.Text, this.m_dateCariHesapDate.Value.ToString("ddMMyy"));
-                this.AddIntoCommandBatch("prepare_CariHesap", 16747145, buffer, encodedLength);
+                this.AddIntoCommandBatch("prepare_CariHesap", 0xFF8A89, buffer, encodedLength);
                 return;
             }
 
@@ -905,7 +905,7 @@ namespace GmpSampleSim
         private void m_treeHandleList_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
-                mnu.Show((Control)m_treeHandleList, e.Location);
+                mnu.Show(m_treeHandleList, e.Location);
         }
 
         private void m_lblCurrentTransactionHandle_DoubleClick(object sender, EventArgs e)

@@ -185,7 +185,7 @@ namespace GmpSampleSim
             if (m_txtPluBarcode.Text == "")
                 stItem.type = 1;
             else
-                stItem.type = 2;
+                stItem.type = (byte)ESaleType.SALE_TYPE_PLU;
 
             stItem.subType = 0;
             // deptIndex is 1-based from the caller, and the device takes a 0-based index.
@@ -435,8 +435,7 @@ namespace GmpSampleSim
                 groupBox12.Visible = true;
                 m_type = 3;
                 m_txtInputData.Text = tutar.ToString();
-                ushort itemDeptIndex = (ushort)0xffff;
-                ItemProc(itemDeptIndex);
+                ItemProc(0xFFFF);
             }
             else
             {
@@ -445,14 +444,13 @@ namespace GmpSampleSim
                 groupBox12.Visible = true;
                 m_type = 1;
                 m_txtInputData.Text = (tutar * 100).ToString();
-                ushort itemDeptIndex = (ushort)0xffff;
-                ItemProc(itemDeptIndex);
+                ItemProc(0xFFFF);
             }
         }
 
         private void DoWithoutTaxBase(double inTotal, string tckimlikno)
         {
-            uint result = (uint)0xF00B;
+            uint result = 0xF00B;
             ST_TICKET stTicket = new ST_TICKET();
 
             uint itemAmount = Convert.ToUInt32(inTotal * 100);
@@ -463,10 +461,10 @@ namespace GmpSampleSim
             int noktaIndex = m_txtInputData.Text.IndexOf('.');
 
             ST_ITEM stItem = new ST_ITEM();
-            stItem.type = 9;
+            stItem.type = (byte)ETypeOfItem.ITEMTYPE_MATRAHSIZ;
             stItem.subType = 0;
             stItem.deptIndex = 0;
-            stItem.amount = (uint)itemAmount;
+            stItem.amount = itemAmount;
             stItem.currency = (ushort)ECurrency.CURRENCY_TL;
             stItem.count = itemCount;
             stItem.unitType = unitType;
@@ -790,8 +788,7 @@ namespace GmpSampleSim
                 else
                 {
                     HandleErrorCode(HataKodu);
-                    string outError = "";
-                    outError = generalErrorMessage == "" ? m_lblErrorCode.Text : generalErrorMessage;
+                    string outError = generalErrorMessage == "" ? m_lblErrorCode.Text : generalErrorMessage;
 
                     // The voiding sequence is run only when a card payment was part of the
                     // receipt.

@@ -46,9 +46,7 @@ namespace GmpSampleSim
 
 			Array.Copy(param_out.TsmSign.Bin, TsmSign, TsmSign.Length);
 
-			ListViewItem uniqueId = new ListViewItem(param_out.UniqueID.HexStr);
-
-			this.m_lstUniqueID.Items.Add(uniqueId.Text);
+			this.m_lstUniqueID.Items.Add(param_out.UniqueID.HexStr);
 
 			long elapsedTime = stopwatch.ElapsedMilliseconds;
 

@@ -710,9 +710,7 @@ namespace GmpSampleSim
 
         private void TransactionInfo(string str)
         {
-            // Only the item's text is added to the list, not the ListViewItem itself.
-            ListViewItem listItem = new ListViewItem(str);
-            m_listTransaction.Items.Add(listItem.Text);
+            m_listTransaction.Items.Add(str);
         }
     }
 }

@@ -189,9 +189,9 @@ namespace GmpSampleSim
             PassForm form = new PassForm();
             form.ShowDialog();
 
-            // A blank password leaves ret at 61451, so the departments are not sent and
+            // A blank password leaves ret at 0xF00B, so the departments are not sent and
             // HandleErrorCode reports that code instead.
-            uint ret = 61451;
+            uint ret = 0xF00B;
             if (form.m_PASS != "")
             {
                 ret = Json_GMPSmartDLL.FP3_SetDepartments(CurrentInterface, ref gmpDepartment, 12, form.m_PASS);
@@ -249,8 +249,7 @@ namespace GmpSampleSim
                         uniqueIdText += uniqueIdList[i].uniqueId[j].ToString("X2");
                     }
 
-                    ListViewItem uniqueListItem = new ListViewItem(uniqueIdText);
-                    m_lstUniqueID.Items.Add(uniqueListItem.Text);
+                    m_lstUniqueID.Items.Add(uniqueIdText);
                 }
                 // Advances the start offset by the amount just received. If the terminal returns
                 // zero records while the total is still higher, the offset stops moving and the
@@ -627,9 +626,9 @@ namespace GmpSampleSim
 
             int respCode = 0;
 
-            // Return code 2080 from FP3_Start is handled as an incomplete transaction left on the
+            // Return code 0x0820 from FP3_Start is handled as an incomplete transaction left on the
             // terminal. OK reloads that transaction and keeps it open, and Cancel voids it.
-            if (ret == 2080)
+            if (ret == 0x0820)
             {
                 DialogResult result = MessageBox.Show(Localization.IncompleteTransactionDesc, Localization.IncompleteTransactionDesc, MessageBoxButtons.OKCancel);
                 switch (result)
@@ -650,7 +649,7 @@ namespace GmpSampleSim
             if (respCode != 1)
             {
                 ulong handle = GetTransactionHandle(CurrentInterface);
-                if (ret == 2080)
+                if (ret == 0x0820)
                     ret = 0;
                 if (handle != 0)
                 {
@@ -671,8 +670,7 @@ namespace GmpSampleSim
 
         private void m_lstUserMessage_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ListBox.SelectedObjectCollection c = new ListBox.SelectedObjectCollection(m_lstUserMessage);
-            c = m_lstUserMessage.SelectedItems;
+            ListBox.SelectedObjectCollection c = m_lstUserMessage.SelectedItems;
 
             if (m_lstUserMessage.SelectedIndex != -1)
             {
@@ -691,7 +689,7 @@ namespace GmpSampleSim
 
             m_ListBitmapFiles.Items.Clear();
             // 127 bytes are requested, leaving room in the 128-byte directory buffer.
-            short dataLen = Convert.ToInt16(128 - 1);
+            short dataLen = 128 - 1;
             ret = GMPSmartDLL.FP3_GetTlvData(CurrentInterface, 0xDFEDF8, m_FileDirBitmap, dataLen, ref u16DataLen);
             if (ret != 0)
             {
@@ -724,7 +722,7 @@ namespace GmpSampleSim
             uint ret = 0;
             ST_FILE[] astFile = new ST_FILE[64];
             short u16Count = 0;
-            short u16ListFiles = Convert.ToInt16(64);
+            short u16ListFiles = 64;
 
             m_ListBitmapFiles.Items.Clear();
 
@@ -733,8 +731,7 @@ namespace GmpSampleSim
 
             for (int i = 0; i < u16Count; i++)
             {
-                string lstString = "";
-                lstString = string.Format("{0} {1}", astFile[i].fileName, astFile[i].fileSize);
+                string lstString = string.Format("{0} {1}", astFile[i].fileName, astFile[i].fileSize);
                 m_ListBitmapFiles.Items.Add(lstString);
             }
             return ret;
@@ -752,7 +749,7 @@ namespace GmpSampleSim
             fdBitmapFileOpen.Title = "Bitmap Dosyası Seçiniz..";
             DialogResult result = fdBitmapFileOpen.ShowDialog();
             radioButton17.Checked = true;
-            short dataLen = Convert.ToInt16(128 - 1);
+            short dataLen = 128 - 1;
 
             string fileName = GMP_Tools.SetEncoding(m_FileDirBitmap);
             // The directory is read from the terminal only when the local buffer is still empty.
@@ -825,10 +822,10 @@ namespace GmpSampleSim
                         do
                         {
                             ret = GMPSmartDLL.FP3_FileSystem_FileWrite(CurrentInterface, fileName, downloadSeek, 0, data, readLen);
-                            // Return code 61468 makes the same chunk be retried after one second,
+                            // Return code 0xF01C makes the same chunk be retried after one second,
                             // and it is retried with no limit.
-                            if (ret == 61468) System.Threading.Thread.Sleep(1000);
-                        } while (ret == 61468);
+                            if (ret == 0xF01C) System.Threading.Thread.Sleep(1000);
+                        } while (ret == 0xF01C);
 
                         if (ret != 0) break;
 
@@ -839,8 +836,7 @@ namespace GmpSampleSim
                         {
                             // Progress is shown in the window title as a whole percent, e.g. 512
                             // of 2048 bytes shows 25.
-                            string s = string.Format("Download Status {0}", ((downloadSeek * 100) / fileLen));
-                            this.Text = s;
+                            this.Text = string.Format("Download Status {0}", ((downloadSeek * 100) / fileLen));
                         }
                     }
                 }
@@ -854,7 +850,7 @@ namespace GmpSampleSim
             uint ret = 0;
             short u16DataLen = 0;
             radioButton17.Checked = true;
-            short dataLen = Convert.ToInt16(128 - 1);
+            short dataLen = 128 - 1;
 
             int selected = m_ListBitmapFiles.SelectedIndex;
             if (selected < 0) return;
